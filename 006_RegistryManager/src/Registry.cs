@@ -1,0 +1,70 @@
+using LogManager;
+using Microsoft.Win32;
+
+namespace RegistryManager
+{
+    internal class Registry : IRegistry
+    {
+        private const string RegistryVersionControlPath = @"SOFTWARE\WOW6432Node\PelnoLorPluginVersionControl";
+
+        private readonly ILogger Logger;
+
+        public Registry()
+        {
+            Logger = LogDIController.GetLogger(nameof(Registry));
+        }
+
+        public string ReadRegistryValue(string key, string value)
+        {
+            // A stored value that is not a string comes back as null rather than throwing.
+            return ReadRegistryValue(key, value as object) as string;
+        }
+
+        /// <summary>
+        /// Opens the key with CreateSubKey even for reads, so a missing key is created and the
+        /// caller's value is returned as the default.
+        /// </summary>
+        public object ReadRegistryValue(string key, object value)
+        {
+            object value1 = null;
+
+            // Writes under HKEY_LOCAL_MACHINE, which normally needs administrator rights or
+            // CreateSubKey throws.
+            using (RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine)
+            {
+                using (RegistryKey registryKey = localMachine.CreateSubKey(RegistryVersionControlPath))
+                {
+                    value1 = registryKey.GetValue(key, value);
+                    registryKey.Flush();
+                }
+
+                localMachine.Flush();
+            }
+
+            return value1;
+        }
+
+        public void WriteRegistryValue(string key, string value)
+        {
+            // Stores the text as a plain REG_SZ string value.
+            WriteRegistryValue(key, value as object, RegistryValueKind.String);
+        }
+
+        public void WriteRegistryValue(string key, object value, RegistryValueKind kind)
+        {
+            using (RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine)
+            {
+                using (RegistryKey registryKey = localMachine.CreateSubKey(RegistryVersionControlPath))
+                {
+                    registryKey.SetValue(key, value, kind);
+                    registryKey.Flush();
+                }
+
+                localMachine.Flush();
+            }
+
+            // Logged only after SetValue returns, so a failed write leaves no log entry.
+            Logger.Info($"Call {nameof(WriteRegistryValue)} with {nameof(kind)}:{kind} {nameof(key)}:{key} {nameof(value)}:{value}");
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace PluginKernel.Providers
+{
+    using System;
+
+    public static class DateTimeProvider
+    {
+        /// <summary>
+        /// Swapping this delegate is how every caller of Now sees a pinned or real clock.
+        /// </summary>
+        private static Func<DateTime> func_dateTimeNow = () => DateTime.Now;
+
+        public static DateTime Now => func_dateTimeNow();
+
+        public static DateTime SetCurent(DateTime dateTime)
+        {
+            // Captures the given value, so Now keeps returning this same moment until ResetCurent;
+            // the clock does not advance.
+            func_dateTimeNow = () => { return dateTime; };
+            return Now;
+        }
+
+        public static DateTime ResetCurent()
+        {
+            func_dateTimeNow = () => DateTime.Now;
+            return Now;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Text;
+using Ninject;
+using NinjectKernel;
+using RestSharp;
+
+namespace PelnoLorPlugin.Helpers
+{
+    public static class PluginVersionHelper
+    {
+        public static string GetLastVersion(string uri, string projectName, string releaseType)
+        {
+            return GetLastVersion(new Uri(uri), projectName, releaseType);
+        }
+        /// <summary>
+        /// Sets the base address on the client taken from the kernel, then downloads the raw
+        /// version text from projectName/plugin/releaseType/version.
+        /// </summary>
+        public static string GetLastVersion(Uri uri, string projectName, string releaseType)
+        {
+            IRestClient _client = PluginDIController.Kernel.Get<IRestClient>();
+            _client.BaseUrl = uri;
+            IRestRequest _request = new RestRequest($@"{projectName}/plugin/{releaseType}/version", Method.GET);
+            // Removes all whitespace and braces from the response body, so "{ 1.2.3 }\n" becomes
+            // "1.2.3".
+            return System.Text.RegularExpressions.Regex.Replace(Encoding.UTF8.GetString(_client.DownloadData(_request)), @"(([\s{}])*)", "");
+        }
+    }
+}
