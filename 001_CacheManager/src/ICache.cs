@@ -6,7 +6,7 @@ namespace CacheManager
     /// <summary>
     /// Keys are unique only within a region; the same key may exist in several regions.
     /// </summary>
-    internal interface ICache
+    public interface ICache
     {
         void Clear();
 

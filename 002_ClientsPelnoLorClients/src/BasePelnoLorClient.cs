@@ -22,7 +22,7 @@ namespace Clients.PelnoLorClients
         /// Base for every loyalty client: one logger, one configured REST client, and the shared
         /// token authenticator from the DI kernel.
         /// </summary>
-        public ILogger Logger { get; private set; }
+        public Serilog.ILogger Logger { get; private set; }
         public RestClient RestClient { get; private set; }
         public IPelnoLorConfig PelnoLorConfig { get; private set; }
         public ICache Cache => CacheDIController.Kernel.Get<ICache>();        

@@ -2,6 +2,7 @@ using Clients.PelnoLorClients.Extensions;
 using Clients.PelnoLorClients.Models;
 using System;
 using System.Collections.Generic;
+using RestSharp;
 using System.Linq;
 using Clients.PelnoLorClients.Enums;
 

@@ -36,7 +36,7 @@ namespace Clients.PelnoLorClients
         private const string NameParamToken = "token";
 
 
-        private readonly ILogger Logger;
+        private readonly Serilog.ILogger Logger;
 
         private AuthenticationResponce _lastAuthenticationData;
 

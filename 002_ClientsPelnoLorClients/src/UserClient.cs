@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Ninject;
 using PluginKernel.Extensions;
 using System.Collections.Generic;
+using RestSharp;
 using System.Linq;
 
 namespace Clients.PelnoLorClients
@@ -76,7 +77,7 @@ namespace Clients.PelnoLorClients
                         // the lookup methods, so these entries can differ from the keys that
                         // GetUserInfo reads.
                         string key = $"{EmptyHistoryValue} { userId.GetHashCode() }";
-                        Cache.SetValue(
+                        Cache.Set(
                             key, 
                             user.ToJson(Formatting.Indented), 
                             nameof(UserResponce),
@@ -103,7 +104,7 @@ namespace Clients.PelnoLorClients
             {
                 // Value must not be null: GetHashCode on null throws and yields an error response.
                 string key = $"{history} {userIdParam.Value.GetHashCode()}";
-                var varString = Cache.GetValue(key, nameof(UserResponce));
+                var varString = Cache.Get(key, nameof(UserResponce));
                 if (!string.IsNullOrWhiteSpace(varString))
                 {
                     return varString.JsonDeserialize<UserResponce>();
@@ -124,7 +125,7 @@ namespace Clients.PelnoLorClients
                 if (response != null && response.Status == ResponceStatus.ok)
                 {
                     var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<NinjectKernel.Wrappers.IDateTimeOffset>();
-                    Cache.SetValue(
+                    Cache.Set(
                         key, 
                         response.ToJson(Formatting.Indented), 
                         nameof(UserResponce),
@@ -162,7 +163,7 @@ namespace Clients.PelnoLorClients
                     // does not see this entry.
                     string key = $"{EmptyHistoryValue} {userIdParam.Value.GetHashCode()}";
 
-                    Cache.SetValue(
+                    Cache.Set(
                         key, 
                         user.ToJson(Formatting.Indented), 
                         nameof(UserResponce),
@@ -201,7 +202,7 @@ namespace Clients.PelnoLorClients
                     var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<NinjectKernel.Wrappers.IDateTimeOffset>();
                     string key = $"{EmptyHistoryValue} {toUserIdParam.Value.GetHashCode()}";
 
-                    Cache.SetValue(
+                    Cache.Set(
                         key, 
                         user.ToJson(Formatting.Indented), 
                         nameof(UserResponce),
@@ -224,7 +225,7 @@ namespace Clients.PelnoLorClients
                 // The key is just the id hash, so tags and balance rely on the cache section name
                 // to stay apart.
                 var key = $"{userIdParam.Value.GetHashCode()}";
-                var varString = Cache.GetValue(key, nameof(UserTagsResponce));
+                var varString = Cache.Get(key, nameof(UserTagsResponce));
                 if (!string.IsNullOrWhiteSpace(varString))
                 {
                     return varString.JsonDeserialize<UserTagsResponce>();
@@ -242,7 +243,7 @@ namespace Clients.PelnoLorClients
                 if (response != null && response.Status == ResponceStatus.ok)
                 {
                     var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<NinjectKernel.Wrappers.IDateTimeOffset>();
-                    Cache.SetValue(
+                    Cache.Set(
                         key, 
                         response.ToJson(Formatting.Indented), 
                         nameof(UserTagsResponce),
@@ -262,7 +263,7 @@ namespace Clients.PelnoLorClients
             try
             {
                 var key = $"{userIdParam.Value.GetHashCode()}";
-                var varString = Cache.GetValue(key, nameof(ActionsBalanceResponce));
+                var varString = Cache.Get(key, nameof(ActionsBalanceResponce));
                 if (!string.IsNullOrWhiteSpace(varString))
                 {
                     return varString.JsonDeserialize<ActionsBalanceResponce>();
@@ -278,7 +279,7 @@ namespace Clients.PelnoLorClients
                 if (response != null && response.Status == ResponceStatus.ok)
                 {
                     var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<NinjectKernel.Wrappers.IDateTimeOffset>();
-                    Cache.SetValue(key, response.ToJson(Formatting.Indented), nameof(ActionsBalanceResponce),
+                    Cache.Set(key, response.ToJson(Formatting.Indented), nameof(ActionsBalanceResponce),
                         dateTimeOffset.Now.AddSeconds(5));
                 }
                 return response ?? new ActionsBalanceResponce { Status = ResponceStatus.error };
@@ -297,7 +298,7 @@ namespace Clients.PelnoLorClients
                 // The variable name is part of the key, so each variable of a user is cached
                 // separately.
                 var key = $"{name} {userIdParam.Value.GetHashCode()}";
-                var varString = Cache.GetValue(key, nameof(VariableResponce));
+                var varString = Cache.Get(key, nameof(VariableResponce));
                 if (!string.IsNullOrWhiteSpace(varString))
                 {
                     return varString.JsonDeserialize<VariableResponce>();
@@ -315,7 +316,7 @@ namespace Clients.PelnoLorClients
                 if (response != null && response.Status == ResponceStatus.ok)
                 {
                     var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<NinjectKernel.Wrappers.IDateTimeOffset>();
-                    Cache.SetValue(
+                    Cache.Set(
                         key, 
                         response.ToJson(Formatting.Indented), 
                         nameof(VariableResponce),

@@ -27,7 +27,7 @@ namespace Handlers.Events.Order
     /// Subscribes to terminal order events on construction and reports closed orders to PelnoLor;
     /// Dispose tears down every subscription.
     /// </summary>
-    public sealed class OrderEventsHandler : IDisposable
+    public sealed class OrderEventsHandler : IOrderEventsHandler, IDisposable
     {
         private const int ForceCompliteDefaultValue = 1;
         
@@ -115,13 +115,13 @@ namespace Handlers.Events.Order
                     var response = PurchaseClient.CreatePurchase(
                         new Dictionary<CreatePurchaseParam, object>
                         {
-                            {CreatePurchaseParam.Number, order.GetOrderNumForPelnoLor()},
-                            {CreatePurchaseParam.Coupons, new[] {order.GetPromocode()}},
-                            {CreatePurchaseParam.AddBonusPoint, (int) order.GetPoints()}, //< при чек-ине начисляем на все бонусы салйплей
-                            {CreatePurchaseParam.Cart, order.Items.GetCart()},
-                            {CreatePurchaseParam.ForceComplete, ForceCompliteDefaultValue},
-                            {CreatePurchaseParam.Attribute_set, attributes}
-                        }, new KeyValuePair<UserIdParam, object>(UserIdParam.Phone, order.GetCheckInData()?.UserPhone));
+                            {CreatePurchaseParam.order_num, order.GetOrderNumForPelnoLor()},
+                            {CreatePurchaseParam.promocodes, new[] {order.GetPromocode()}},
+                            {CreatePurchaseParam.discount_points_writeoff, (int) order.GetPoints()}, //< при чек-ине начисляем на все бонусы салйплей
+                            {CreatePurchaseParam.cart, order.Items.GetCart()},
+                            {CreatePurchaseParam.force_complete, ForceCompliteDefaultValue},
+                            {CreatePurchaseParam.attrs, attributes}
+                        }, new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, order.GetCheckInData()?.UserPhone));
                     // Gifts are sent only after CreatePurchase returns, because SetGift refers to
                     // the purchase through the same purchase_ext_id.
                     SendGifts(order);
@@ -130,12 +130,12 @@ namespace Handlers.Events.Order
                 return PurchaseClient.CreatePurchase(
                     new Dictionary<CreatePurchaseParam, object>
                     {
-                        {CreatePurchaseParam.Number, order.GetOrderNumForPelnoLor()},
-                        {CreatePurchaseParam.Coupons, new[] {order.GetPromocode()}},
-                        {CreatePurchaseParam.AddBonusPoint, DiscountPointsWriteoffEmptyValue},
-                        {CreatePurchaseParam.Cart, order.Items.GetCart()},
-                        {CreatePurchaseParam.ForceComplete, ForceCompliteDefaultValue},
-                        {CreatePurchaseParam.Attribute_set, attributes}
+                        {CreatePurchaseParam.order_num, order.GetOrderNumForPelnoLor()},
+                        {CreatePurchaseParam.promocodes, new[] {order.GetPromocode()}},
+                        {CreatePurchaseParam.discount_points_writeoff, DiscountPointsWriteoffEmptyValue},
+                        {CreatePurchaseParam.cart, order.Items.GetCart()},
+                        {CreatePurchaseParam.force_complete, ForceCompliteDefaultValue},
+                        {CreatePurchaseParam.attrs, attributes}
                     });
             }
             catch (Exception e)
@@ -171,15 +171,15 @@ namespace Handlers.Events.Order
                         new Dictionary<CreatePurchaseParam, object>
                         {
                             {
-                                CreatePurchaseParam.Number,
+                                CreatePurchaseParam.order_num,
                                 $"{order.GetNumber()} / {order.GetGuid()}"
                             },
-                            {CreatePurchaseParam.Coupons, new[] {order.GetPromocode()}},
-                            {CreatePurchaseParam.AddBonusPoint, (int) order.GetPoints()}, //<<при чек-ине начисляем на все бонусы салйплей
-                            {CreatePurchaseParam.Cart, order.Items.GetCart()},
-                            {CreatePurchaseParam.ForceComplete, ForceCompliteDefaultValue},
-                            {CreatePurchaseParam.Attribute_set, attributes}
-                        }, new KeyValuePair<UserIdParam, object>(UserIdParam.Phone, order.GetCheckInData()?.UserPhone));
+                            {CreatePurchaseParam.promocodes, new[] {order.GetPromocode()}},
+                            {CreatePurchaseParam.discount_points_writeoff, (int) order.GetPoints()}, //<<при чек-ине начисляем на все бонусы салйплей
+                            {CreatePurchaseParam.cart, order.Items.GetCart()},
+                            {CreatePurchaseParam.force_complete, ForceCompliteDefaultValue},
+                            {CreatePurchaseParam.attrs, attributes}
+                        }, new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, order.GetCheckInData()?.UserPhone));
                     SendGifts(order);
                     return response;
                 }
@@ -187,14 +187,14 @@ namespace Handlers.Events.Order
                     new Dictionary<CreatePurchaseParam, object>
                     {
                         {
-                            CreatePurchaseParam.Number,
+                            CreatePurchaseParam.order_num,
                             $"{order.GetNumber()} / {order.GetGuid()}"
                         },
-                        {CreatePurchaseParam.Coupons, new[] {order.GetPromocode()}},
-                        {CreatePurchaseParam.AddBonusPoint, DiscountPointsWriteoffEmptyValue},
-                        {CreatePurchaseParam.Cart, order.Items.GetCart()},
-                        {CreatePurchaseParam.ForceComplete, ForceCompliteDefaultValue},
-                        {CreatePurchaseParam.Attribute_set, attributes}
+                        {CreatePurchaseParam.promocodes, new[] {order.GetPromocode()}},
+                        {CreatePurchaseParam.discount_points_writeoff, DiscountPointsWriteoffEmptyValue},
+                        {CreatePurchaseParam.cart, order.Items.GetCart()},
+                        {CreatePurchaseParam.force_complete, ForceCompliteDefaultValue},
+                        {CreatePurchaseParam.attrs, attributes}
                     });
             }
             catch (Exception e)
@@ -302,11 +302,11 @@ namespace Handlers.Events.Order
                                 new Dictionary<DeleteGiftParam, object>
                                 {
                                     {
-                                        DeleteGiftParam.Gift_id,
+                                        DeleteGiftParam.gift_id,
                                         i.Product.Id
                                     },
                                     {
-                                        DeleteGiftParam.Purchase_ext_id,
+                                        DeleteGiftParam.order_num,
                                         order.GetOrderNumForPelnoLor()
                                     }
                                 });
@@ -365,15 +365,15 @@ namespace Handlers.Events.Order
                 .ForEach(item =>
                 {
                     var response = GiftClient.SetGift(
-                        new KeyValuePair<UserIdParam, object>(UserIdParam.Phone, order.GetCheckInData()?.UserPhone),
+                        new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, order.GetCheckInData()?.UserPhone),
                         new Dictionary<SetGiftParam, object>
                         {
                             {
-                                SetGiftParam.Gift_id,
+                                SetGiftParam.gift_id,
                                 item.Product.Id
                             },
                             {
-                                SetGiftParam.Purchase_ext_id,
+                                SetGiftParam.order_num,
                                 order.GetOrderNumForPelnoLor()
                             }
                         }

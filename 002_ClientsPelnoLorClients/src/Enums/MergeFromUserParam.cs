@@ -14,6 +14,10 @@ namespace Clients.PelnoLorClients.Enums
         /// <summary>
         /// Внутренний ID пользователя у клиента, из которого необходимо слить данные.
         /// </summary>
-        from_oid
+        from_oid,
+        /// <summary>
+        /// Номер дисконтной карты пользователя, из которого необходимо слить данные.
+        /// </summary>
+        from_discount_card_no
     }
 }

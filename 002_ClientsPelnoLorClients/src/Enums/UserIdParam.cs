@@ -14,6 +14,10 @@ namespace Clients.PelnoLorClients.Enums
         /// <summary>
         /// Внутренний ID пользователя у клиента.
         /// </summary>
-        origin_user_id
+        origin_user_id,
+        /// <summary>
+        /// Номер дисконтной карты пользователя.
+        /// </summary>
+        discount_card_no
     }
 }

@@ -44,7 +44,7 @@ namespace Clients.PelnoLorClients.Extensions
             // Лезем в Ninject за операциями
             IOperationService services = PluginDIController.Kernel.Get<IOperationService>();
 
-            if (resp.Status == CalcStatus.Success)
+            if (resp.Status == ResponceStatus.ok)
             {
                 // Example: old prices 500 and 300, new prices 450 and 250, so the discount below
                 // is 800 - 700 = 100. Only the position prices are summed, so quantities are not

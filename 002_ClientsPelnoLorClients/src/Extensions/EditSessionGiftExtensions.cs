@@ -70,7 +70,7 @@ namespace Clients.PelnoLorClients.Extensions
             }.ToJson(Formatting.Indented);
 
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            cache.SetValue(key, value, RegionName, AbsoluteExpiration);
+            cache.Set(key, value, RegionName, AbsoluteExpiration);
 
             return orderItem;
         }

@@ -42,7 +42,7 @@ namespace Clients.PelnoLorClients.Extensions
             string value = calcData.ToJson(Formatting.Indented);
 
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            cache.SetValue(key, value, RegionName, AbsoluteExpiration);
+            cache.Set(key, value, RegionName, AbsoluteExpiration);
         }
         
         /// <summary>Позволяет получить кэшированные данные калькуляции у заказа</summary>
@@ -56,7 +56,7 @@ namespace Clients.PelnoLorClients.Extensions
             string key = order.GetGuid().ToString();
             
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            string resultData = cache.GetValue(key, RegionName);
+            string resultData = cache.Get(key, RegionName);
             
             if (!string.IsNullOrWhiteSpace(resultData))
             {
@@ -79,7 +79,7 @@ namespace Clients.PelnoLorClients.Extensions
             string key = order.GetGuid().ToString();
             
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            cache.DeleteValue(key, RegionName);
+            cache.Remove(key, RegionName);
         }
 
         /// <summary>Позволяет выполнить калькуляцию и добавить ее в кеш</summary>
@@ -113,7 +113,7 @@ namespace Clients.PelnoLorClients.Extensions
 
                 // Only successful responses are cached. A failed response is still returned, so
                 // the previous cached result remains.
-                if (resp != null && resp.Status == CalcStatus.Success)
+                if (resp != null && resp.Status == ResponceStatus.ok)
                 {
                     order.AddCalcData(resp);
                 }

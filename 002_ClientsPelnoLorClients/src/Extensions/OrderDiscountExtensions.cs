@@ -32,7 +32,7 @@ namespace Clients.PelnoLorClients.Extensions
             string value = discount.ToString("0.00");
 
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            cache.SetValue(key, value, RegionName, AbsoluteExpiration);
+            cache.Set(key, value, RegionName, AbsoluteExpiration);
         }
 
         /// <summary>Получает данные по кэшированной discount у Заказа</summary>
@@ -41,7 +41,7 @@ namespace Clients.PelnoLorClients.Extensions
             string key = order.GetGuid().ToString();
 
             ICache cache = CacheDIController.Kernel.Get<ICache>();
-            string resultData = cache.GetValue(key, RegionName);
+            string resultData = cache.Get(key, RegionName);
 
             if (!string.IsNullOrWhiteSpace(resultData))
             {

@@ -51,7 +51,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			// Writing again under the same order overwrites the earlier check-in data and restarts
 			// the two-day expiry.
-			cache.SetValue(orderId, data, RegionName, AbsoluteExpiration);
+			cache.Set(orderId, data, RegionName, AbsoluteExpiration);
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 				var cache = CacheDIController.Kernel.Get<ICache>();
 
-				var data = cache.GetValue(orderId, RegionName);
+				var data = cache.Get(orderId, RegionName);
 
 				// A blank stored value deserializes as an empty object, so the caller gets a
 				// default instance rather than null.

@@ -32,7 +32,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			cache.SetValue(orderId, data, RegionName, AbsoluteExpiration);
+			cache.Set(orderId, data, RegionName, AbsoluteExpiration);
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			var data = cache.GetValue(orderId, RegionName);
+			var data = cache.Get(orderId, RegionName);
 
 			// A missing or blank entry reads as zero points.
 			if (!string.IsNullOrWhiteSpace(data))

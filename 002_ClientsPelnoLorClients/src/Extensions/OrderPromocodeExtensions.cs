@@ -28,7 +28,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			cache.SetValue(orderId, promocode, RegionName, AbsoluteExpiration);
+			cache.Set(orderId, promocode, RegionName, AbsoluteExpiration);
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			var data = cache.GetValue(orderId, RegionName);
+			var data = cache.Get(orderId, RegionName);
 
 			// A missing or blank code comes back as an empty string, never null.
 			if (!string.IsNullOrWhiteSpace(data))
@@ -67,7 +67,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			cache.DeleteValue(orderId, RegionName);
+			cache.Remove(orderId, RegionName);
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var cache = CacheDIController.Kernel.Get<ICache>();
 
-			cache.SetValue(orderId, data, RegionName, AbsoluteExpiration);
+			cache.Set(orderId, data, RegionName, AbsoluteExpiration);
 		}
 
 		/// <summary>
@@ -74,7 +74,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var orderId = rootItem.Id.ToString();
 
-			var data = cache.GetValue(orderId, RegionName);
+			var data = cache.Get(orderId, RegionName);
 
 			var gift = data.JsonDeserialize<OrderGift>();
 	
@@ -82,7 +82,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 			var json = gift.ToJson(Formatting.Indented);
 
-			cache.SetValue(orderId, json, RegionName, AbsoluteExpiration);
+			cache.Set(orderId, json, RegionName, AbsoluteExpiration);
 		}
 
 		/// <summary>
@@ -104,7 +104,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 				var orderId = rootItem.Id.ToString();
 
-				var data = cache.GetValue(orderId, RegionName);
+				var data = cache.Get(orderId, RegionName);
 
 				var gift = data.JsonDeserialize<OrderGift>();
 
@@ -112,7 +112,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 				var json = gift.ToJson(Formatting.Indented);
 
-				cache.SetValue(orderId, json, RegionName, AbsoluteExpiration);
+				cache.Set(orderId, json, RegionName, AbsoluteExpiration);
 			}
 		}
 
@@ -151,7 +151,7 @@ namespace Clients.PelnoLorClients.Extensions
 
 				var orderId = rootItem.Id.ToString();
 
-				var data = cache.GetValue(orderId, RegionName);
+				var data = cache.Get(orderId, RegionName);
 
 				var gift = data.JsonDeserialize<OrderGift>();
 

@@ -46,7 +46,7 @@ namespace Clients.PelnoLorClients.Queues
             // same millisecond of different seconds overwrite each other.
             var key = dateTimeOffset.Now.Millisecond.ToString();
             var value = item.ToJson(Formatting.Indented);
-            Cache.SetValue(key, value, ModuleName, dateTimeOffset.Now.AddHours(3));
+            Cache.Set(key, value, ModuleName, dateTimeOffset.Now.AddHours(3));
         }
 
         public RestRequest Peek()
@@ -59,7 +59,7 @@ namespace Clients.PelnoLorClients.Queues
             // Keys are parsed as integers and the smallest is removed; with no keys Min throws.
             var keyToRemove = Cache.GetKeys(ModuleName).Select(key => int.Parse(key)).Min().ToString();
             var result = Peek();
-            Cache.RemoveValue(keyToRemove, ModuleName);
+            Cache.Remove(keyToRemove, ModuleName);
             return result;
         }
     }

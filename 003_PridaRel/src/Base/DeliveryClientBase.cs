@@ -13,7 +13,7 @@ namespace PridaRel.Base
     {
         public ILogger Logger { set; get; }
 
-        public IRestClient RestClient { set; get; }
+        public RestClient RestClient { set; get; }
 
         protected DeliveryClientBase(ILogger logger, INorvimexClientConfig norvimexClientConfig)
         {

@@ -12,7 +12,7 @@ namespace PridaRel.Base
     {
         public ILogger Logger { get; set; }
 
-        public IRestClient RestClient { get; set; }
+        public RestClient RestClient { get; set; }
 
         protected RegisterClientBase(ILogger logger, string connectUrl)
         {

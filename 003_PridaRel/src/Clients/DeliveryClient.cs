@@ -31,7 +31,7 @@ namespace PridaRel.Clients
                 var response = RestClient.Execute<NorvimexOrder>(new RestRequest()
                 {
                     Resource = string.Format(OrderRoute, deliveryOrderId),
-                    Method = Method.GET
+                    Method = Method.Get
                 }, Logger);
                 // Data is null when the call failed or the body did not deserialize; the raw
                 // content goes into the message.

@@ -3,6 +3,7 @@ using RestSharp.Authenticators;
 using PridaRel.Models;
 using Serilog;
 using System;
+using System.Threading.Tasks;
 
 namespace PridaRel.Clients
 {
@@ -27,7 +28,7 @@ namespace PridaRel.Clients
         /// The token is read on every request, so updating the config takes effect without
         /// rebuilding the client.
         /// </summary>
-        public void Authenticate(IRestClient client, IRestRequest request)
+        public ValueTask Authenticate(RestClient client, RestRequest request)
         {
             try {
                 // An empty token is only logged; the request then goes out without an
@@ -38,6 +39,7 @@ namespace PridaRel.Clients
             } catch(Exception exception) {
                 Logger?.Error(exception, exception.Message);
             }
+            return new ValueTask();
         }
     }
 }

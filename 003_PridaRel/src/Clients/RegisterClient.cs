@@ -20,12 +20,12 @@ namespace PridaRel.Clients
         /// <param name="registrationToken">Регистрационный токен</param>
         /// <param name="terminalGroupId">Идентификатор точки из лицензии</param>
         /// <returns>Данные для создания и отправки запроса на сервер доставки</returns>
-        public IRestResponse<ConnectResponseData> Connect(string registrationToken, string terminalGroupId)
+        public RestResponse<ConnectResponseData> Connect(string registrationToken, string terminalGroupId)
         {
             try {
                 var request = new RestRequest()
                 {
-                    Method = Method.POST
+                    Method = Method.Post
                 };
                 var object_ = new ConnectRequestData()
                 {

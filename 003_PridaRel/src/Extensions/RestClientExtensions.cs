@@ -13,7 +13,7 @@ namespace PridaRel.Extensions
     /// </summary>
     internal static class RestClientExtensions
     {
-        private static void ExecuteToLog(IRestClient client, IRestRequest request, IRestResponse response, ILogger logger)
+        private static void ExecuteToLog(RestClient client, RestRequest request, RestResponse response, ILogger logger)
         {
             try
             {
@@ -54,13 +54,13 @@ namespace PridaRel.Extensions
         /// Executes the request and always logs it; an exception is still rethrown after the log
         /// entry is written.
         /// </summary>
-        public static IRestResponse<T> Execute<T>(this IRestClient client, IRestRequest request, ILogger logger)
+        public static RestResponse<T> Execute<T>(this RestClient client, RestRequest request, ILogger logger)
         {
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
             if (request == null)
                 throw new ArgumentNullException(nameof(request));
-            IRestResponse<T> response = null;
+            RestResponse<T> response = null;
             try {
                 return response = client.Execute<T>(request);
             } catch(Exception e) {
@@ -75,14 +75,14 @@ namespace PridaRel.Extensions
         /// <summary>
         /// Non-generic twin of the method above, with the same logging and rethrow rules.
         /// </summary>
-        public static IRestResponse Execute(this IRestClient client, IRestRequest request, ILogger logger)
+        public static RestResponse Execute(this RestClient client, RestRequest request, ILogger logger)
         {
             if (client == null)
                 throw new ArgumentNullException(nameof(client));
             if (request == null)
                 throw new ArgumentNullException(nameof(request));
 
-            IRestResponse response = null;
+            RestResponse response = null;
             try {
                 return response = client.Execute(request);
             } catch(Exception e) {

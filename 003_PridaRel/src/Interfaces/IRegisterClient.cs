@@ -8,6 +8,6 @@ namespace PridaRel.Interfaces
         /// <summary>
         /// Exchanges a registration token and terminal id for an access token and API address.
         /// </summary>
-        IRestResponse<ConnectResponseData> Connect(string registrationToken, string terminalGroupId);
+        RestResponse<ConnectResponseData> Connect(string registrationToken, string terminalGroupId);
     }
 }

@@ -4,7 +4,6 @@ using Ninject.Modules;
 using Resto.Front.Api;
 using RestSharp;
 using RestSharp.Authenticators;
-using RestSharp.Deserializers;
 
 namespace NinjectKernel.Modules;
 
@@ -61,8 +60,8 @@ internal class PluginDIModule : NinjectModule
         
         // RestClient and RestRequest have no explicit scope, so each resolution gets a new
         // instance.
-        Bind<IRestClient>().To<RestClient>();
-        Bind<IRestRequest>().To<RestRequest>();
+        Bind<RestClient>().ToMethod(context => new RestClient());
+        Bind<RestRequest>().ToMethod(context => new RestRequest());
         Bind<IPing>().To<Ping>();
         // Fully qualified because the wrapper shares its name with System.DateTimeOffset.
         Bind<IDateTimeOffset>().To<Wrappers.DateTimeOffset>();

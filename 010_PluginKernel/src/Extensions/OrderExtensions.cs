@@ -101,7 +101,7 @@ namespace PluginKernel.Extensions
 
             // Keyed by order Id, so saving again overwrites the entry. It expires one day after
             // saving.
-            cache.SetValue(key, value, StornedOrdersRegionName, DateTimeOffset.Now.AddDays(1));
+            cache.Set(key, value, StornedOrdersRegionName, DateTimeOffset.Now.AddDays(1));
         }
 
         public static IEnumerable<StornedOrder> StornedOrders

@@ -83,7 +83,7 @@ namespace Processors.PelnoLor
 
                 // Without a successful loyalty calculation nothing is printed, not even gifts or
                 // discounts.
-                if (calc == null || calc.Status != Enums.ResponceStatus.OK)
+                if (calc == null || calc.Status != Clients.PelnoLorClients.Enums.ResponceStatus.ok)
                 {
                     return new BeforeDoCheckActionResult();
                 }

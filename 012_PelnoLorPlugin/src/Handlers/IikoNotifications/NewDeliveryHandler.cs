@@ -82,23 +82,23 @@ namespace PelnoLorPlugin.Handlers.IikoNotifications
                         string phone = arg.Entity.Client?.Phones?.FirstOrDefault(x => x.IsMain)?.Value?.Replace("+", "");
                         if (string.IsNullOrWhiteSpace(phone))
                         {
-                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Enums.CreatePurchaseParam, object>
+                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Clients.PelnoLorClients.Enums.CreatePurchaseParam, object>
                             {
-                                { Enums.CreatePurchaseParam.check, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
-                                { Enums.CreatePurchaseParam.amount, deliveryCalc },
-                                { Enums.CreatePurchaseParam.internetOrder, 1 },
-                                { Enums.CreatePurchaseParam.orderAttributes, orderAttributes },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.cart_id, deliveryCalc },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.force_complete, 1 },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.attrs, orderAttributes },
                             });
                         }
                         else
                         {
-                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Enums.CreatePurchaseParam, object>()
+                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Clients.PelnoLorClients.Enums.CreatePurchaseParam, object>()
                             {
-                                { Enums.CreatePurchaseParam.check, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
-                                { Enums.CreatePurchaseParam.amount, deliveryCalc },
-                                { Enums.CreatePurchaseParam.internetOrder, 1 },
-                                { Enums.CreatePurchaseParam.orderAttributes, orderAttributes },
-                            }, new KeyValuePair<Enums.UserIdParam, object>(Enums.UserIdParam.phone, phone));
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.cart_id, deliveryCalc },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.force_complete, 1 },
+                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.attrs, orderAttributes },
+                            }, new KeyValuePair<Clients.PelnoLorClients.Enums.UserIdParam, object>(Clients.PelnoLorClients.Enums.UserIdParam.user_phone, phone));
                         }
                     }
                 }

@@ -297,16 +297,16 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                             return;
                         }
 
-                        UserResponce user = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.phone, _phone), 1);
-                        bool isHavePhone = user.Status == ResponceStatus.OK;
+                        UserResponce user = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, _phone), 1);
+                        bool isHavePhone = user.Status == ResponceStatus.ok;
                         bool isNotHaveCardNumber = string.IsNullOrWhiteSpace(CardNumber);
 
                         if (!isHavePhone && isNotHaveCardNumber)
                         {
                             UserResponce addUserResponce = UserClient.AddUser(
-                                new Dictionary<UserIdParam, object>() { { UserIdParam.phone, _phone } }, null);
+                                new Dictionary<UserIdParam, object>() { { UserIdParam.user_phone, _phone } }, null);
 
-                            if (addUserResponce.Status != ResponceStatus.OK)
+                            if (addUserResponce.Status != ResponceStatus.ok)
                             {
                                 OperationService.AddErrorMessage("Не удалось создать аккаунт для гостя",
                                     "PelnoLor", TimeSpan.FromSeconds(3));
@@ -324,12 +324,12 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                             UserResponce addUserResponce = UserClient.AddUser(
                                 new Dictionary<UserIdParam, object>()
                                 {
-                                    { UserIdParam.phone, _phone },
+                                    { UserIdParam.user_phone, _phone },
                                     { UserIdParam.discount_card_no, _cardNumber }
                                 }, null);
 
 
-                            if (addUserResponce.Status == ResponceStatus.OK)
+                            if (addUserResponce.Status == ResponceStatus.ok)
                             {
                                 OperationService.AddNotificationMessage("Гость успешно зарегистрирован",
                                     "PelnoLor", TimeSpan.FromSeconds(3));
@@ -350,7 +350,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                                 new Dictionary<UserIdParam, object>() { { UserIdParam.discount_card_no, _cardNumber } }, null);
 
 
-                            if (addUserCartResponce.Status != ResponceStatus.OK)
+                            if (addUserCartResponce.Status != ResponceStatus.ok)
                             {
                                 OperationService.AddErrorMessage("Аккаунт не был создан, номер карты уже занят",
                                     "PelnoLor", TimeSpan.FromSeconds(3));
@@ -360,10 +360,10 @@ namespace PelnoLorPlugin.Views.GuestRegistration
 
                             //попытка слияния аккаунтов
                             UserResponce mergeUsersResponce = UserClient.MergeUsers(
-                                new KeyValuePair<MergeFromUserParam, object>(MergeFromUserParam.discount_card_no, _cardNumber),
-                                new KeyValuePair<MergeToUserParam, object>(MergeToUserParam.phone, _phone));
+                                new KeyValuePair<MergeFromUserParam, object>(MergeFromUserParam.from_discount_card_no, _cardNumber),
+                                new KeyValuePair<MergeToUserParam, object>(MergeToUserParam.to_phone, _phone));
 
-                            if (mergeUsersResponce.Status != ResponceStatus.OK)
+                            if (mergeUsersResponce.Status != ResponceStatus.ok)
                             {
                                 OperationService.AddErrorMessage("Не удалось зарегистрировать новую карту гостя",
                                     "PelnoLor", TimeSpan.FromSeconds(3));
@@ -390,7 +390,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                         {
                             IOrder order = OperationService.GetOrderById((Guid)OrderId);
 
-                            user = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.phone, _phone), 1);
+                            user = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, _phone), 1);
 
                             order.CheckIn(new UserCheckinData()
                             {
@@ -435,7 +435,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
 
                     SmsCodeResponce smsCodeResponce = ClientsDIController.Kernel.Get<ISenderClient>().SendSmsCode(_phone);
 
-                    if(smsCodeResponce.Status == ResponceStatus.OK)
+                    if(smsCodeResponce.Status == ResponceStatus.ok)
                     {
                         operationService.AddNotificationMessage("Смс код отправлен",
                             "PelnoLor", TimeSpan.FromSeconds(3));

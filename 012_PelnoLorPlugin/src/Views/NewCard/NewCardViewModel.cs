@@ -212,8 +212,8 @@ namespace PelnoLorPlugin.Views.NewCard
                         return;
                     }
 
-                    var info = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.PhoneNumber, _phone));
-                    if (info.Status != ResponceStatus.SUCCESS)
+                    var info = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, _phone));
+                    if (info.Status != ResponceStatus.ok)
                     {
                         OperationService.AddErrorMessage(
                             $"Не найден аккаунт для номера {_phone}. Необходимо зарегистрировать гостя.",
@@ -225,10 +225,10 @@ namespace PelnoLorPlugin.Views.NewCard
                     
                     var addResult = UserClient.AddUser(new Dictionary<UserIdParam, object>
                     {
-                        { UserIdParam.CardNumber, _cardNumber }
+                        { UserIdParam.discount_card_no, _cardNumber }
                     });
 
-                    if (addResult.Status != ResponceStatus.SUCCESS)
+                    if (addResult.Status != ResponceStatus.ok)
                     {
                         OperationService.AddErrorMessage(
                             $"Номер карты {_cardNumber} уже занят.",
@@ -238,10 +238,10 @@ namespace PelnoLorPlugin.Views.NewCard
                         return;
                     };
 
-                    var mergeResult = UserClient.MergeUsers(new KeyValuePair<MergeFromUserParam, object>(MergeFromUserParam.CardNumber, _cardNumber),
-                        new KeyValuePair<MergeToUserParam, object>(MergeToUserParam.PhoneNumber, _phone));
+                    var mergeResult = UserClient.MergeUsers(new KeyValuePair<MergeFromUserParam, object>(MergeFromUserParam.from_discount_card_no, _cardNumber),
+                        new KeyValuePair<MergeToUserParam, object>(MergeToUserParam.to_phone, _phone));
 
-                    if (mergeResult.Status != ResponceStatus.SUCCESS)
+                    if (mergeResult.Status != ResponceStatus.ok)
                     {
                         OperationService.AddErrorMessage(
                             $"Не удалось зарегистрировать новую карту гостя",
@@ -263,7 +263,7 @@ namespace PelnoLorPlugin.Views.NewCard
                     if (OrderId.HasValue)
                     {
                         IOrder order = OperationService.GetOrderById(OrderId.Value);
-                        info = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.PhoneNumber, _phone));
+                        info = UserClient.GetUserInfo(new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, _phone));
                         order.CheckIn(new Clients.PelnoLorClients.Models.UserCheckinData { IsNeedSmsVerification = false, UserPhone = _phone, OriginId = info.OriginUserId, TotalPoints = info.Points.Confirmed  ,FirstName = info.FirstName, MiddleName = info.MiddleName});
                     }
                     if (OrderId.HasValue
@@ -287,7 +287,7 @@ namespace PelnoLorPlugin.Views.NewCard
         public RelayCommand<System.Windows.Controls.Button> SendCodeButtonCommand => new RelayCommand<System.Windows.Controls.Button>(o =>
         {
             var responce = SenderClient.SendSmsCode(_phone);
-            if (responce.Status == ResponceStatus.SUCCESS)
+            if (responce.Status == ResponceStatus.ok)
             {
                 OperationService.AddNotificationMessage(
                         $"Смс код отправлен",

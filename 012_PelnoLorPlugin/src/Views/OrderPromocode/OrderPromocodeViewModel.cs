@@ -121,7 +121,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                         var order = OperationService.GetOrderById(OrderId);
                         var searchPromocodeResponce = PromocodeClient.SearchPromocode(Promocode);
 
-                        if (searchPromocodeResponce.Status != ResponceStatus.Ok)
+                        if (searchPromocodeResponce.Status != ResponceStatus.ok)
                         {
                             OperationService.AddErrorMessage("Данный промокод не найден",
                                 nameof(PelnoLorPlugin), TimeSpan.FromSeconds(3));
@@ -144,8 +144,8 @@ namespace PelnoLorPlugin.Views.OrderPromocode
 
                         var calc = PurchaseClient.Calc(new Dictionary<CalcParam, object>
                         {
-                            { CalcParam.Cart, order.Items.GetCart() },
-                            { CalcParam.Promocodes, new string[] { Promocode } }
+                            { CalcParam.cart, order.Items.GetCart() },
+                            { CalcParam.promocodes, new string[] { Promocode } }
                         });
 
                         CheckMarketingActionsGifts(calc);

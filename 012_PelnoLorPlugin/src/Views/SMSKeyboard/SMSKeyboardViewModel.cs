@@ -134,7 +134,7 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
                     o =>
                     {
                         var response = SenderClient.SendSmsCode(Phone);
-                        if (response.Status == ResponceStatus.Ok)
+                        if (response.Status == ResponceStatus.ok)
                         {
                             OperationService.AddNotificationMessage("Смс код отправлен", "PelnoLor", TimeSpan.FromSeconds(10));
                             _sendedSmsCode = response.SmsCode;

@@ -1,0 +1,7 @@
+namespace NinjectKernel.Wrappers
+{
+    public interface IDateTimeOffset
+    {
+        System.DateTimeOffset Now { get; }
+    }
+}
