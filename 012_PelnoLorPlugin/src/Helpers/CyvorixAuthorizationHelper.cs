@@ -11,13 +11,13 @@ using System.Text;
 using PeanutButter.Utils;
 using RestSharp;
 using RestSharp.Serializers.NewtonsoftJson;
-using PelnoLorPlugin.Clients.PelnoLorClients.Extensions;
+using Clients.PelnoLorClients.Extensions;
 
 namespace PelnoLorPlugin.Helpers
 {
     public class CyvorixAuthorizationHelper
     {
-        private const string _authorizationData = "<BASE64_AUTHORIZATION_DATA>";
+        private const string _authorizationData = "e30=";
 
         public static string ApiUrl = "https://terminal-api.example/apis/terminal";
 
@@ -35,18 +35,18 @@ namespace PelnoLorPlugin.Helpers
         /// Requests one fixed order number with the given config. The caller reads a 404 as the
         /// token being accepted and any other status as a rejected token.
         /// </summary>
-        public static IRestResponse<NorvimexOrder> CheckToken(INorvimexClientConfig norvimexClientConfig, ILogger logger)
+        public static RestResponse<NorvimexOrder> CheckToken(INorvimexClientConfig norvimexClientConfig, ILogger logger)
         {
-            IRestClient restClient = new RestClient(norvimexClientConfig.ApiUrl)
+            RestClient restClient = new RestClient(norvimexClientConfig.ApiUrl)
             {
                 Authenticator = new DeliveryClientAuthenticator(norvimexClientConfig, logger.GetSerilogLogger())
             }.UseNewtonsoftJson();
             var request = new RestRequest
             {
                 Resource = $"/orders/{99999999}",
-                Method = Method.GET
+                Method = Method.Get
             };
-            return restClient.Execute<NorvimexOrder>(request, logger);
+            return restClient.Execute<NorvimexOrder>(request, logger.GetSerilogLogger());
         }
 
         public string TryGetAuthenticationToken()

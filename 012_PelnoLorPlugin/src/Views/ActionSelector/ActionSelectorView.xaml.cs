@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using PluginKernel;
 
 namespace PelnoLorPlugin.Views.ActionSelector
 {

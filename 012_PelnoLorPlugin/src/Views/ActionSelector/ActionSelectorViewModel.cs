@@ -3,7 +3,6 @@ using System.Linq;
 using Clients.PelnoLorClients.Extensions;
 using Clients.PelnoLorClients.Models;
 using LogManager;
-using PluginKernel;
 using PluginKernel.Extensions;
 using Resto.Front.Api;
 using Resto.Front.Api.Editors;

@@ -397,7 +397,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                                 IsNeedSmsVerification = false,
                                 UserPhone = _phone,
                                 OriginId = user.OriginUserId,
-                                TotalPoints = (decimal)(user.Points?.Confirmed ?? 0),
+                                TotalPoints = (int)(user.Points?.Confirmed ?? 0),
                                 FirstName = user.FirstName,
                                 MiddleName = user.MiddleName
                             });
@@ -425,11 +425,11 @@ namespace PelnoLorPlugin.Views.GuestRegistration
             }  
         }
 
-        public RelayCommand<Button> SendCodeButtonCommand
+        public RelayCommand<System.Windows.Controls.Button> SendCodeButtonCommand
         {
             get
             {
-                return new RelayCommand<Button>(o =>
+                return new RelayCommand<System.Windows.Controls.Button>(o =>
                 {
                     IOperationService operationService = PluginDIController.Kernel.Get<IOperationService>();
 

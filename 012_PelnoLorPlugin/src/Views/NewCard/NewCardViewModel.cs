@@ -10,23 +10,16 @@ using ConfigManager;
 using LogManager;
 using PelnoLorPlugin.Extensions;
 using Clients.PelnoLorClients;
-using Clients.PelnoLorClients.Clients;
 using Resto.Front.Api.Data.Orders;
 using PelnoLorPlugin.Views.GuestProfile;
 using Clients.PelnoLorClients.Enums;
 using Clients.PelnoLorClients.Extensions;
-using PelnoLorPlugin.Renderer.CheckRenders.RegistrationMenu;
-using PelnoLorPlugin.Renderer.CheckRenders;
 using Resto.Front.Api.UI;
-using Resto.Front.Api.Fiscalization;
-using CDeliveryClient.Data;
 using System.Threading.Tasks;
 using System.Net.NetworkInformation;
 using System.Net.Mail;
 using Newtonsoft.Json;
 using System.Runtime.InteropServices;
-using Resto.Front.Api.Data.Orders.Payments;
-using Resto.Front.Api.Data.Common.Payments;
 
 namespace PelnoLorPlugin.Views.NewCard
 {

@@ -2,7 +2,6 @@ using LogManager;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Exceptions;
 using Resto.Front.Api.UI;
-using PelnoLorPlugin.Tools;
 using System;
 using Clients.PelnoLorClients;
 using Clients.PelnoLorClients.Models;
@@ -91,7 +90,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
         }
 
         private bool _clear;
-        public string PromocodeButtonText;
+        public string PromocodeButtonText { get; private set; }
         #endregion
 
         #region Commands

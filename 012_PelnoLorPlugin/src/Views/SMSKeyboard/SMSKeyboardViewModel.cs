@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows;
 using Resto.Front.Api.UI;
-using PelnoLorPlugin.Tools;
 using Clients.PelnoLorClients;
 using LogManager;
 using Clients.PelnoLorClients.Enums;
