@@ -7,7 +7,7 @@ namespace ConfigManager
   /// </summary>
   public static class ConfigDIController
   {
-    private static readonly DIController<DIModules.ConfigModule> DIController = new DIController<DIModules.ConfigModule>();
+    private static readonly DIController<Modules.ConfigModule> DIController = new DIController<Modules.ConfigModule>();
 
     public static Ninject.IKernel Kernel => DIController.Kernel;
 
