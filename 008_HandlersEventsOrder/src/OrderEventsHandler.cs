@@ -61,7 +61,7 @@ namespace Handlers.Events.Order
             try
             {
                 // An order with no parent is a normal sale; an order with a parent is the storno
-                // receipt of a returned order and is reported under a different purchase number.
+                // receipt of a returned order and is reported under its parent's number.
                 if (order.GetParent() == null)
                 {
                     SetOrderWithPrintedReceipt(order);
@@ -261,6 +261,8 @@ namespace Handlers.Events.Order
         {
             try
             {
+                // Kept so that the storno receipt of this order finds it as its parent.
+                order.SaveAsStorned();
                 // Gifts are cancelled first, then the remaining items are returned; each call is
                 // made only when its list is non-empty.
                 var giftItems = order.Items

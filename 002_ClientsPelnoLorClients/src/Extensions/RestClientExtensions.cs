@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Clients.PelnoLorClients.Queues;
+using Ninject;
 using Polly;
 using RestSharp;
 using Serilog;
@@ -70,6 +72,12 @@ namespace Clients.PelnoLorClients.Extensions
                             restResponse.Result.ResponseUri,
                             restResponse.Result.Content))
                 .Execute(Func);
+
+            // A request that still failed after the last attempt is kept to be sent again later.
+            if (response.StatusCode == default || response.ErrorException != null)
+            {
+                ClientsDIController.Kernel.Get<IFailedRequestQueue>().Enqueue(request);
+            }
 
             return response;
         }

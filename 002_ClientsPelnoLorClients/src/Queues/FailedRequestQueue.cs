@@ -42,25 +42,48 @@ namespace Clients.PelnoLorClients.Queues
             };
 
             var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<IDateTimeOffset>();
-            // The key is only the millisecond part of the time (0 to 999), so two requests in the
-            // same millisecond of different seconds overwrite each other.
-            var key = dateTimeOffset.Now.Millisecond.ToString();
+            // The key is the time in ticks, so the smallest key is the oldest request.
+            var key = dateTimeOffset.Now.UtcTicks.ToString();
             var value = item.ToJson(Formatting.Indented);
             Cache.Set(key, value, ModuleName, dateTimeOffset.Now.AddHours(3));
         }
 
+        /// <summary>
+        /// The oldest saved request rebuilt with its method, path and parameters; null when the
+        /// queue is empty.
+        /// </summary>
         public RestRequest Peek()
         {
-            return null;
+            var key = OldestKey();
+            var value = key == null ? null : Cache.Get(key, ModuleName);
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return null;
+            }
+
+            var item = value.JsonDeserialize<SavedRequest>();
+            var request = new RestRequest(item.Path, item.Method);
+            foreach (var param in item.Params)
+            {
+                request.AddParameter(param.Key, param.Value?.ToString());
+            }
+
+            return request;
         }
 
         public RestRequest Dequeue()
         {
-            // Keys are parsed as integers and the smallest is removed; with no keys Min throws.
-            var keyToRemove = Cache.GetKeys(ModuleName).Select(key => int.Parse(key)).Min().ToString();
+            // The smallest key is the oldest request; an empty queue removes nothing.
+            var keyToRemove = OldestKey();
             var result = Peek();
-            Cache.Remove(keyToRemove, ModuleName);
+            if (keyToRemove != null)
+            {
+                Cache.Remove(keyToRemove, ModuleName);
+            }
+
             return result;
         }
+
+        private string OldestKey() => Cache.GetKeys(ModuleName).OrderBy(long.Parse).FirstOrDefault();
     }
 }
