@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using CacheManager;
-using Moq;
 using Ninject;
-using Resto.Front.Api;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,25 +13,23 @@ namespace Tests
         [Fact]
         public void FileCacheKeepsValuesPerRegionUnderTheHostDataDirectory()
         {
-            var dataDir = Path.Combine(Path.GetTempPath(), "cache-test-" + Guid.NewGuid().ToString("N"));
-            var integration = new Mock<IIntegrationService>();
-            integration.Setup(i => i.GetDataStorageDirectoryPath()).Returns(dataDir);
-            PluginContext.Initialize(null, null, null, integration.Object);
+            using (var env = new TestEnvironment())
+            {
+                var cache = CacheDIController.Kernel.Get<ICache>();
+                cache.Set("order", "first", "RegionA", DateTimeOffset.Now.AddMinutes(1));
+                cache.Set("order", "second", "RegionB", DateTimeOffset.Now.AddMinutes(1));
+                cache.Set("gone", "old", "RegionA", DateTimeOffset.Now.AddSeconds(-1));
 
-            var cache = CacheDIController.Kernel.Get<ICache>();
-            cache.Set("order", "first", "RegionA", DateTimeOffset.Now.AddMinutes(1));
-            cache.Set("order", "second", "RegionB", DateTimeOffset.Now.AddMinutes(1));
-            cache.Set("gone", "old", "RegionA", DateTimeOffset.Now.AddSeconds(-1));
+                var fresh = CacheDIController.Kernel.Get<ICache>();
+                Assert.Equal("first", fresh.Get("order", "RegionA"));
+                Assert.Equal("second", fresh.Get("order", "RegionB"));
+                Assert.Null(fresh.Get("gone", "RegionA"));
+                Assert.True(Directory.Exists(Path.Combine(env.Directory, "Data", "plugin-cache")));
 
-            var fresh = CacheDIController.Kernel.Get<ICache>();
-            Assert.Equal("first", fresh.Get("order", "RegionA"));
-            Assert.Equal("second", fresh.Get("order", "RegionB"));
-            Assert.Null(fresh.Get("gone", "RegionA"));
-            Assert.True(Directory.Exists(Path.Combine(dataDir, "plugin-cache")));
-
-            fresh.Remove("order", "RegionA");
-            Assert.False(fresh.Contains("order", "RegionA"));
-            Assert.True(fresh.Contains("order", "RegionB"));
+                fresh.Remove("order", "RegionA");
+                Assert.False(fresh.Contains("order", "RegionA"));
+                Assert.True(fresh.Contains("order", "RegionB"));
+            }
         }
     }
 }

@@ -4,11 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using AutoClosingPlugin;
+using CacheManager;
 using Clients;
 using ConfigManager;
 using FrontHost;
 using Newtonsoft.Json.Linq;
+using Ninject;
 using Resto.Front.Api;
 using Servers;
 
@@ -51,6 +54,10 @@ namespace Tests
                 new JObject { ["AccessToken"] = "PARTNER-TOKEN-1", ["ApiUrl"] = Server.BaseUrl.TrimEnd('/') }.ToString());
             ConfigDIController.Reset();
             ClientsDIController.Reset();
+            // A new file cache cleans itself once in the background; let that pass before the test
+            // writes to it.
+            CacheDIController.Kernel.Get<ICache>().Contains("", "warm-up");
+            SpinWait.SpinUntil(() => File.Exists(Path.Combine(Directory, "Data", "plugin-cache", "cache.lcd")), TimeSpan.FromSeconds(10));
             Host.AddProduct("Pizza", 640);
             Host.AddProduct("Lemonade", 180);
             Gift = new FrontHost.Product { Id = GiftSku, Name = "Coffee", Price = 150 };

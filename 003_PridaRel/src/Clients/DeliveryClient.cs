@@ -33,9 +33,9 @@ namespace PridaRel.Clients
                     Resource = string.Format(OrderRoute, deliveryOrderId),
                     Method = Method.Get
                 }, Logger);
-                // Data is null when the call failed or the body did not deserialize; the raw
-                // content goes into the message.
-                if(response.Data == null)
+                // A failed call (its error body may still deserialize) or a body that did not
+                // deserialize is an error; the raw content goes into the message.
+                if(!response.IsSuccessful || response.Data == null)
                     throw new InvalidOperationException("От серверва получен не корректный ответ: " + response?.Content);
                 return response.Data.Id;
             } catch(Exception exception) {
