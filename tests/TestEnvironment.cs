@@ -96,6 +96,14 @@ namespace Tests
             Server.Dispose();
             PluginContext.Initialize(null, null, null, null);
             Environment.CurrentDirectory = previousDirectory;
+            try
+            {
+                System.IO.Directory.Delete(Directory, true);
+            }
+            catch (IOException)
+            {
+                // A file still held by a worker thread; the temporary directory is left.
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+// Stand-in servers' program: the loyalty service, the delivery partner and the update server on
+// 127.0.0.1 (StandInServer), for the start command and the tests.
 using System;
 using System.IO;
 using System.Threading;
