@@ -13,7 +13,5 @@ namespace NinjectKernel
         public static IKernel Kernel => DIController.Kernel;
 
         public static T Get<T>() => Kernel.Get<T>();
-
-        public static void Reset() => DIController.ResetNinjectModule();
     }
 }

@@ -18,6 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Enums = Clients.PelnoLorClients.Enums;
 
 namespace Processors.PelnoLor
 {
@@ -83,7 +84,7 @@ namespace Processors.PelnoLor
 
                 // Without a successful loyalty calculation nothing is printed, not even gifts or
                 // discounts.
-                if (calc == null || calc.Status != Clients.PelnoLorClients.Enums.ResponceStatus.ok)
+                if (calc == null || calc.Status != Enums.ResponceStatus.ok)
                 {
                     return new BeforeDoCheckActionResult();
                 }

@@ -14,6 +14,7 @@ using Clients.PelnoLorClients.Models;
 using PelnoLorPlugin.Extensions;
 using PelnoLorPlugin.Helpers;
 using NorvimexClient = PridaRel.Clients.DeliveryClient;
+using Enums = Clients.PelnoLorClients.Enums;
 
 namespace PelnoLorPlugin.Handlers.IikoNotifications
 {
@@ -82,23 +83,23 @@ namespace PelnoLorPlugin.Handlers.IikoNotifications
                         string phone = arg.Entity.Client?.Phones?.FirstOrDefault(x => x.IsMain)?.Value?.Replace("+", "");
                         if (string.IsNullOrWhiteSpace(phone))
                         {
-                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Clients.PelnoLorClients.Enums.CreatePurchaseParam, object>
+                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Enums.CreatePurchaseParam, object>
                             {
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.cart_id, deliveryCalc },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.force_complete, 1 },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.attrs, orderAttributes },
+                                { Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
+                                { Enums.CreatePurchaseParam.cart_id, deliveryCalc },
+                                { Enums.CreatePurchaseParam.force_complete, 1 },
+                                { Enums.CreatePurchaseParam.attrs, orderAttributes },
                             });
                         }
                         else
                         {
-                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Clients.PelnoLorClients.Enums.CreatePurchaseParam, object>()
+                            purchaseResponse = PurchaseClient.CreatePurchase(new Dictionary<Enums.CreatePurchaseParam, object>()
                             {
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.cart_id, deliveryCalc },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.force_complete, 1 },
-                                { Clients.PelnoLorClients.Enums.CreatePurchaseParam.attrs, orderAttributes },
-                            }, new KeyValuePair<Clients.PelnoLorClients.Enums.UserIdParam, object>(Clients.PelnoLorClients.Enums.UserIdParam.user_phone, phone));
+                                { Enums.CreatePurchaseParam.order_num, $"{arg.Entity.Number} / {arg.Entity.DeliveryId}" },
+                                { Enums.CreatePurchaseParam.cart_id, deliveryCalc },
+                                { Enums.CreatePurchaseParam.force_complete, 1 },
+                                { Enums.CreatePurchaseParam.attrs, orderAttributes },
+                            }, new KeyValuePair<Enums.UserIdParam, object>(Enums.UserIdParam.user_phone, phone));
                         }
                     }
                 }
