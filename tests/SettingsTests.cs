@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using ConfigManager;
 using ConfigManager.Models;
@@ -50,11 +49,9 @@ namespace Tests
             using (new TestEnvironment())
             {
                 var registry = RegistryDIController.Kernel.Get<IRegistry>();
-                var key = "LastVersion" + Guid.NewGuid().ToString("N");
-
-                Assert.Equal("none", registry.ReadRegistryValue(key, "none"));
-                registry.WriteRegistryValue(key, "1.2.0");
-                Assert.Equal("1.2.0", RegistryDIController.Kernel.Get<IRegistry>().ReadRegistryValue(key, "none"));
+                Assert.Equal("none", registry.ReadRegistryValue("TestsNeverWritten", "none"));
+                registry.WriteRegistryValue("TestsLastVersion", "1.2.0");
+                Assert.Equal("1.2.0", RegistryDIController.Kernel.Get<IRegistry>().ReadRegistryValue("TestsLastVersion", "none"));
             }
         }
 

@@ -5,7 +5,8 @@ namespace PelnoLorPlugin
 {
     /// <summary>
     /// One session of screens on the calling STA thread: each view runs as a dialog until it
-    /// closes; ShowView closes the current view and shows the next, CloseSession ends the session.
+    /// closes; ShowView closes the current view and shows the next, CloseSession ends the session,
+    /// as does a view or command that throws.
     /// </summary>
     internal class ViewController : IViewController
     {
@@ -18,23 +19,30 @@ namespace PelnoLorPlugin
         {
             nextView = view;
             isSessionOpen = true;
-            while (isSessionOpen && nextView != null)
+            try
             {
-                var create = nextView;
-                nextView = null;
-                var created = create();
-                // A view model may close the session while it is built (e.g. no connection).
-                if (!isSessionOpen)
+                while (isSessionOpen && nextView != null)
                 {
-                    break;
-                }
+                    var create = nextView;
+                    nextView = null;
+                    var created = create();
+                    // A view model may close the session while it is built (e.g. no connection).
+                    if (!isSessionOpen)
+                    {
+                        break;
+                    }
 
-                CurrentView = created;
-                created.ShowDialog();
+                    CurrentView = created;
+                    created.ShowDialog();
+                    CurrentView = null;
+                }
+            }
+            finally
+            {
+                // Also when a view or a command throws, so the next start opens a new session.
+                CloseSession();
                 CurrentView = null;
             }
-
-            isSessionOpen = false;
         }
 
         public void ShowView(Func<IView> viewGenerator)

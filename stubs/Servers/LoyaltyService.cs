@@ -51,15 +51,15 @@ namespace Servers
                     case "api/v2/users/info": return UserAnswer(User(q) ?? throw new LoyaltyException("Пользователь не найден"));
                     case "api/v2/users/update": return UpdateUser(q);
                     case "api/v2/users/merge": return MergeUsers(q);
-                    case "api/v2/users/tags/list": UserOrFail(q); return Ok(new JObject { ["events"] = new JArray() });
+                    case "api/v2/users/tags/list": return Ok(new JObject { ["events"] = UserOrFail(q)["tags"] ?? new JArray() });
                     case "api/v2/users/custom-vars/get": return Ok(new JObject { ["name"] = q["name"], ["value"] = UserOrFail(q)["vars"]?[q["name"] ?? ""] });
-                    case "api/v2/users/attributes/get-values-by-user": UserOrFail(q); return Ok(new JObject { ["result"] = new JObject() });
+                    case "api/v2/users/attributes/get-values-by-user": return Ok(new JObject { ["result"] = Attributes(UserOrFail(q)) });
                     case "api/v2/marketing-actions/list": UserOrFail(q); return Ok(new JObject { ["marketing_actions"] = data["marketing_actions"] });
-                    case "api/v2/marketing-actions/balance": UserOrFail(q); return Ok(new JObject { ["marketing_actions_info"] = new JArray() });
+                    case "api/v2/marketing-actions/balance": return Ok(new JObject { ["marketing_actions_info"] = ActionsBalance(UserOrFail(q)) });
                     case "api/v2/users/sms-code": return SmsCode(UserOrFail(q) != null);
                     case "api/v2/sender/messages/send/sms-code": return SmsCode(!string.IsNullOrWhiteSpace(q["phone"]));
-                    case "api/v2/promocodes/search":
-                    case "api/v2/promocodes/list-for-user": return Ok(new JObject { ["promocodes"] = new JArray(Promocodes(q["number"]).Select(PromocodeAnswer)) });
+                    case "api/v2/promocodes/search": return Ok(new JObject { ["promocodes"] = new JArray(Promocodes(q["number"]).Select(PromocodeAnswer)) });
+                    case "api/v2/promocodes/list-for-user": return Ok(new JObject { ["promocodes"] = new JArray(UserPromocodes(q).Select(PromocodeAnswer)) });
                     case "api/v2/promocodes/info": return Ok(new JObject { ["numbers"] = new JArray(Promocodes(q["number"]).Select(PromocodeAnswer)) });
                     case "api/v2/marketing-actions/calc": return Calc(q);
                     case "api/v2/purchases/new": return CreatePurchase(q);
@@ -190,6 +190,21 @@ namespace Servers
 
         private IEnumerable<JToken> Promocodes(string numbers) =>
             ParseList(numbers).Select(n => data["promocodes"].FirstOrDefault(p => (string)p["number"] == n)).Where(p => p != null);
+
+        /// <summary>The user's own promo codes; with a number, only those of them it names.</summary>
+        private IEnumerable<JToken> UserPromocodes(NameValueCollection q)
+        {
+            var own = Promocodes(string.Join(",", UserOrFail(q)["promocodes"]?.Select(n => (string)n) ?? Enumerable.Empty<string>()));
+            return q["number"] == null ? own : own.Where(p => ParseList(q["number"]).Contains((string)p["number"]));
+        }
+
+        /// <summary>Each of the user's attribute values as {"value": ...}, listed under its name.</summary>
+        private static JObject Attributes(JObject user) => new JObject(((JObject)user["attributes"] ?? new JObject()).Properties()
+            .Select(a => new JProperty(a.Name, new JArray(a.Value.Select(v => new JObject { ["value"] = v })))));
+
+        /// <summary>The marketing actions the user has a balance in, with what remains of it.</summary>
+        private JArray ActionsBalance(JObject user) => new JArray(((JObject)user["actions_balance"] ?? new JObject()).Properties()
+            .Select(b => new JObject { ["id"] = b.Name, ["name"] = data["marketing_actions"].FirstOrDefault(a => (string)a["id"] == b.Name)?["name"], ["remaining_count"] = b.Value }));
 
         private static JObject PromocodeAnswer(JToken promocode) => new JObject
         {
@@ -346,6 +361,16 @@ namespace Servers
             foreach (var name in new[] { "promocodes", "attrs" })
             {
                 if (q[name] != null) purchase[name] = q[name];
+            }
+
+            if (q["discount_points_writeoff"] != null)
+            {
+                var writeoff = decimal.Parse(q["discount_points_writeoff"], CultureInfo.InvariantCulture);
+                var user = purchase["user_phone"]?.Type == JTokenType.String ? FindUser((string)purchase["user_phone"]) : null;
+                var change = writeoff - (decimal)purchase["writeoff"];
+                if (change > ((int?)user?["points"] ?? 0)) throw new LoyaltyException("Недостаточно баллов для списания");
+                if (user != null) user["points"] = (int)user["points"] - (int)change;
+                purchase["writeoff"] = writeoff;
             }
 
             if (q["cart"] != null || q["cart_id"] != null)

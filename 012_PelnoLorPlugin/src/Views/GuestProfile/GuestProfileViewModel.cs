@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Clients.PelnoLorClients.Enums;
+using Clients.PelnoLorClients.Extensions;
 using LogManager;
 using Resto.Front.Api;
 using Resto.Front.Api.UI;
@@ -66,6 +67,11 @@ namespace PelnoLorPlugin.Views.GuestProfile
                 OperationService.AddNotificationMessage("Данные гостя сохранены", "PelnoLor", TimeSpan.FromSeconds(3));
                 if (OrderId.HasValue)
                 {
+                    // The guest info screen takes the guest's name from the order's check-in data.
+                    var order = OperationService.GetOrderById(OrderId.Value);
+                    var checkInData = order.GetCheckInData();
+                    checkInData.FirstName = FirstName;
+                    order.CheckIn(checkInData);
                     WindowDIController.ShowOrderGuestInfoView(OrderId.Value, _viewManager, OperationService);
                 }
                 else
