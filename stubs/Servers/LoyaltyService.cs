@@ -194,8 +194,9 @@ namespace Servers
         /// <summary>The user's own promo codes; with a number, only those of them it names.</summary>
         private IEnumerable<JToken> UserPromocodes(NameValueCollection q)
         {
-            var own = Promocodes(string.Join(",", UserOrFail(q)["promocodes"]?.Select(n => (string)n) ?? Enumerable.Empty<string>()));
-            return q["number"] == null ? own : own.Where(p => ParseList(q["number"]).Contains((string)p["number"]));
+            var own = UserOrFail(q)["promocodes"]?.Select(n => (string)n).ToList() ?? new List<string>();
+            var numbers = q["number"] == null ? own : ParseList(q["number"]).Where(own.Contains).ToList();
+            return data["promocodes"].Where(p => numbers.Contains((string)p["number"]));
         }
 
         /// <summary>Each of the user's attribute values as {"value": ...}, listed under its name.</summary>
@@ -310,11 +311,10 @@ namespace Servers
             if (Purchases.ContainsKey(orderNum)) throw new LoyaltyException($"Покупка {orderNum} уже существует");
             var user = q["user_phone"] != null ? UserOrFail(q) : null;
             var writeoff = decimal.Parse(q["discount_points_writeoff"] ?? "0", CultureInfo.InvariantCulture);
-            if (writeoff > ((int?)user?["points"] ?? 0)) throw new LoyaltyException("Недостаточно баллов для списания");
-
             var calc = Calculate(q, user);
             var earned = (int)calc["cart"]["total_points"];
-            if (user != null) user["points"] = (int)user["points"] + earned - (int)writeoff;
+            WriteOff(user, writeoff);
+            if (user != null) user["points"] = (int)user["points"] + earned;
             var purchase = new JObject
             {
                 ["id"] = (Purchases.Count + 1).ToString(),
@@ -332,6 +332,17 @@ namespace Servers
             Purchases[orderNum] = purchase;
             return PurchaseAnswer(purchase);
         }
+
+        /// <summary>Takes the points from the user, refusing more than the user has (any at all without a user).</summary>
+        private static void WriteOff(JObject user, decimal points)
+        {
+            if (points > ((int?)user?["points"] ?? 0)) throw new LoyaltyException("Недостаточно баллов для списания");
+            if (user != null) user["points"] = (int)user["points"] - (int)points;
+        }
+
+        /// <summary>The guest of a purchase, or null for an anonymous one.</summary>
+        private JObject PurchaseUser(JObject purchase) =>
+            purchase["user_phone"]?.Type == JTokenType.String ? FindUser((string)purchase["user_phone"]) : null;
 
         private JObject PurchaseOrFail(NameValueCollection q) =>
             Purchases.TryGetValue(q["order_num"] ?? "", out var purchase) ? purchase : throw new LoyaltyException("Покупка не найдена");
@@ -366,10 +377,7 @@ namespace Servers
             if (q["discount_points_writeoff"] != null)
             {
                 var writeoff = decimal.Parse(q["discount_points_writeoff"], CultureInfo.InvariantCulture);
-                var user = purchase["user_phone"]?.Type == JTokenType.String ? FindUser((string)purchase["user_phone"]) : null;
-                var change = writeoff - (decimal)purchase["writeoff"];
-                if (change > ((int?)user?["points"] ?? 0)) throw new LoyaltyException("Недостаточно баллов для списания");
-                if (user != null) user["points"] = (int)user["points"] - (int)change;
+                WriteOff(PurchaseUser(purchase), writeoff - (decimal)purchase["writeoff"]);
                 purchase["writeoff"] = writeoff;
             }
 
@@ -406,7 +414,7 @@ namespace Servers
             }
 
             var share = total > 0 ? returned / total : 0;
-            var user = purchase["user_phone"]?.Type == JTokenType.String ? FindUser((string)purchase["user_phone"]) : null;
+            var user = PurchaseUser(purchase);
             if (user != null)
             {
                 user["points"] = (int)user["points"] - (int)Math.Round((decimal)purchase["earned"] * share) + (int)Math.Round((decimal)purchase["writeoff"] * share);
