@@ -1,11 +1,17 @@
 using System;
+using System.Net;
+using System.Threading;
 using Clients;
 using Clients.PelnoLorClients.Extensions;
 using Clients.PelnoLorClients.Models;
 using Clients.PelnoLorClients.Queues;
 using Clients.PelnoLorClients.Workers;
+using ConfigManager;
+using ConfigManager.Models;
 using LogManager;
 using Ninject;
+using NinjectKernel;
+using NinjectKernel.Wrappers;
 using RestSharp;
 using Xunit;
 
@@ -31,6 +37,23 @@ namespace Tests
                 Assert.Equal("1 / a", oldest.Parameters.TryFind("order_num").Value);
                 Assert.Equal("api/v2/purchases/new", queue.Dequeue().Resource);
                 Assert.Equal("api/v2/purchases/returns/create", queue.Peek().Resource);
+                Assert.Equal("api/v2/purchases/returns/create", queue.Dequeue().Resource);
+
+                // Two requests failing at one instant of the clock are both kept, in order.
+                var clock = PluginDIController.Get<IDateTimeOffset>();
+                PluginDIController.Kernel.Rebind<IDateTimeOffset>().ToConstant(new FixedClock());
+                try
+                {
+                    queue.Enqueue(new RestRequest("api/v2/purchases/new", Method.Get));
+                    queue.Enqueue(new RestRequest("api/v2/purchases/returns/create", Method.Get));
+                }
+                finally
+                {
+                    PluginDIController.Kernel.Rebind<IDateTimeOffset>().ToConstant(clock);
+                }
+
+                Assert.Equal("api/v2/purchases/new", queue.Dequeue().Resource);
+                Assert.Equal("api/v2/purchases/returns/create", queue.Dequeue().Resource);
             }
         }
 
@@ -48,11 +71,35 @@ namespace Tests
                 var queue = ClientsDIController.Kernel.Get<IFailedRequestQueue>();
                 Assert.Equal("api/v2/purchases/get", queue.Peek().Resource);
 
+                // A service answering with an error status keeps the request queued.
+                var config = ConfigDIController.Kernel.Get<IPelnoLorConfig>();
+                var failing = new HttpListener();
+                failing.Prefixes.Add(config.Server = $"http://127.0.0.1:{TestEnvironment.FreePort()}/");
+                failing.Start();
+                new Thread(() =>
+                {
+                    while (failing.IsListening)
+                    {
+                        var context = failing.GetContext();
+                        context.Response.StatusCode = 503;
+                        context.Response.Close();
+                    }
+                }) { IsBackground = true }.Start();
+                new RequestsSaviorWorker(isRun: false).Elapsed();
+                failing.Close();
+                Assert.Equal("api/v2/purchases/get", queue.Peek().Resource);
+                config.Server = env.Server.BaseUrl;
+
                 new RequestsSaviorWorker(isRun: false).Elapsed();
 
                 Assert.Equal("9 / c", Assert.Single(env.Received("api/v2/purchases/get"))["order_num"]);
                 Assert.Null(queue.Peek());
             }
+        }
+
+        private sealed class FixedClock : IDateTimeOffset
+        {
+            public DateTimeOffset Now { get; } = DateTimeOffset.Now;
         }
     }
 }

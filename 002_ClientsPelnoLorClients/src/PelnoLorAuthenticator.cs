@@ -42,6 +42,8 @@ namespace Clients.PelnoLorClients
 
         private DateTime _lastAuthenticationDate = DateTime.MinValue;      
 
+        private readonly object _loginLock = new object();
+
         #endregion
 
         #region Constructors
@@ -70,23 +72,27 @@ namespace Clients.PelnoLorClients
                 };
                 // A separate client with no authenticator, so the login call does not re-enter
                 // Authenticate.
-                var tmpRestClient = new RestClient(restClientOptions);
+                using var tmpRestClient = new RestClient(restClientOptions);
                 tmpRestClient.UseNewtonsoftJson();
 
                 var plugin = PluginDIController.Kernel.Get<IDateTimeOffset>();
                 // Logs in when there is no cached token or when at least 12 hours have passed
-                // since the last login; DateTime.MinValue makes the first call log in.
-                if (_lastAuthenticationData is null || plugin.Now.DateTime >= _lastAuthenticationDate.AddHours(12))
+                // since the last login; DateTime.MinValue makes the first call log in. One login at
+                // a time, so concurrent requests share its token.
+                lock (_loginLock)
                 {
-                    var tmpRequest = new RestRequest(UriPathForLogin, Method.Get)
-                        .AddParameter(NameParamStoreDepKey, config.StoreDepartmentKey)
-                        .AddParameter(NameParamStoreDepId, config.StoreDepartmentId)
-                        .AddParameter(NameParamPinCode, config.PinCode);
-                    // A failed deserialization stores null, so the next request logs in again; the
-                    // date is still updated.
-                    _lastAuthenticationData =
-                        tmpRestClient.Execute<AuthenticationResponce>(tmpRequest, Logger).Data;
-                    _lastAuthenticationDate = plugin.Now.DateTime;
+                    if (_lastAuthenticationData is null || plugin.Now.DateTime >= _lastAuthenticationDate.AddHours(12))
+                    {
+                        var tmpRequest = new RestRequest(UriPathForLogin, Method.Get)
+                            .AddParameter(NameParamStoreDepKey, config.StoreDepartmentKey)
+                            .AddParameter(NameParamStoreDepId, config.StoreDepartmentId)
+                            .AddParameter(NameParamPinCode, config.PinCode);
+                        // A failed deserialization stores null, so the next request logs in again; the
+                        // date is still updated.
+                        _lastAuthenticationData =
+                            tmpRestClient.Execute<AuthenticationResponce>(tmpRequest, Logger).Data;
+                        _lastAuthenticationDate = plugin.Now.DateTime;
+                    }
                 }
                 // Overwrites any token and store_department_id already set. A null token is still
                 // added when login failed.

@@ -23,11 +23,8 @@ namespace Clients.PelnoLorClients.Extensions
 
         #endregion
 
-        /// <summary>
-        /// The static field is computed once, when the class is first used. All later entries share
-        /// that fixed moment, so the two days count from first use and not from each write.
-        /// </summary>
-        private static readonly DateTimeOffset AbsoluteExpiration = DateTimeOffset.Now.AddDays(2);
+        /// <summary>Computed on each write, so every entry is kept for two days from when it is written.</summary>
+        private static DateTimeOffset AbsoluteExpiration => DateTimeOffset.Now.AddDays(2);
 
         /// <summary>Расширение для добавления в заказ PelnoLor подарка</summary>
         public static INewOrderProductItemStub AddGift(this IEditSession editSession, IOrder order, IProduct product,

@@ -23,11 +23,8 @@ namespace Clients.PelnoLorClients.Extensions
 
         #endregion
 
-        /// <summary>
-        /// Computed once on first use of the class, so every cache entry here shares the same
-        /// absolute expiry moment.
-        /// </summary>
-        private static readonly DateTimeOffset AbsoluteExpiration = DateTimeOffset.Now.AddDays(2);
+        /// <summary>Computed on each write, so every entry is kept for two days from when it is written.</summary>
+        private static DateTimeOffset AbsoluteExpiration => DateTimeOffset.Now.AddDays(2);
 
         /// <summary>Позволяет добавить кэшированные данные калькуляции к заказу</summary>
         public static void AddCalcData(this IOrder order, CalcResponce calcData)

@@ -17,11 +17,8 @@ namespace Clients.PelnoLorClients.Extensions
 
         #endregion
 
-        /// <summary>
-        /// Computed once on first use of the class, so every entry shares one absolute expiry
-        /// moment.
-        /// </summary>
-        private static readonly DateTimeOffset AbsoluteExpiration = DateTimeOffset.Now.AddDays(2);
+        /// <summary>Computed on each write, so every entry is kept for two days from when it is written.</summary>
+        private static DateTimeOffset AbsoluteExpiration => DateTimeOffset.Now.AddDays(2);
 
         /// <summary>Кэширует данные по скидке выбранного заказа</summary>
         public static void SetDiscount(this IOrder order, decimal discount)

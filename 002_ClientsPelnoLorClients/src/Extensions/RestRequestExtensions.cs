@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Clients.PelnoLorClients.Enums;
 using Newtonsoft.Json;
 using PluginKernel.Extensions;
@@ -88,7 +89,7 @@ namespace Clients.PelnoLorClients.Extensions
                 throw new ArgumentNullException(nameof(request));
 
             // Only the date is kept. The time of day is dropped.
-            return request.AddParameter(name, value.ToString(DateStringFormat));
+            return request.AddParameter(name, value.ToString(DateStringFormat, CultureInfo.InvariantCulture));
         }
 
         public static RestRequest AddParameterIfNotNull(this RestRequest request, string name, DateTimeOffset value)
@@ -97,7 +98,7 @@ namespace Clients.PelnoLorClients.Extensions
                 throw new ArgumentNullException(nameof(request));
 
             // The date is taken at the value's own offset, not converted to UTC.
-            return request.AddParameter(name, value.ToString(DateStringFormat));
+            return request.AddParameter(name, value.ToString(DateStringFormat, CultureInfo.InvariantCulture));
         }
 
         public static RestRequest AddParameterIfNotNull(this RestRequest request, string name, Gender? value)

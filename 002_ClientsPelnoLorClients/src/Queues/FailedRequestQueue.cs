@@ -20,6 +20,8 @@ namespace Clients.PelnoLorClients.Queues
 
         private IPelnoLorConfig PelnoLorConfig => ConfigDIController.Kernel.Get<IPelnoLorConfig>();
 
+        private static readonly object KeyLock = new object();
+
         /// <summary>
         /// Stores the request's GET/POST parameters, method and path in the cache for three hours.
         /// </summary>
@@ -42,10 +44,15 @@ namespace Clients.PelnoLorClients.Queues
             };
 
             var dateTimeOffset = NinjectKernel.PluginDIController.Kernel.Get<IDateTimeOffset>();
-            // The key is the time in ticks, so the smallest key is the oldest request.
-            var key = dateTimeOffset.Now.UtcTicks.ToString();
+            // The key is the time in ticks, so the smallest key is the oldest request; a request
+            // saved in the same tick as another takes the next free one.
             var value = item.ToJson(Formatting.Indented);
-            Cache.Set(key, value, ModuleName, dateTimeOffset.Now.AddHours(3));
+            lock (KeyLock)
+            {
+                var ticks = dateTimeOffset.Now.UtcTicks;
+                while (Cache.Contains(ticks.ToString(), ModuleName)) ticks++;
+                Cache.Set(ticks.ToString(), value, ModuleName, dateTimeOffset.Now.AddHours(3));
+            }
         }
 
         /// <summary>

@@ -43,9 +43,9 @@ namespace Clients.PelnoLorClients.Workers
             client.UseNewtonsoftJson();
 
             var response = client.Execute<BasePelnoLorResponce>(item, Logger.GetSerilogLogger());
-            // The item leaves the queue only when the transport reported no error; otherwise it is
-            // retried on the next tick.
-            if(response.ErrorMessage == null)
+            // The item leaves the queue only when the server accepted it; a transport error or an
+            // error status keeps it for the next tick.
+            if(response.IsSuccessful)
             {
                 FailedRequestQueue.Dequeue();
             }
