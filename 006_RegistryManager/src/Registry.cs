@@ -21,21 +21,19 @@ namespace RegistryManager
         }
 
         /// <summary>
-        /// Opens the key with CreateSubKey even for reads, so a missing key is created and the
-        /// caller's value is returned as the default.
+        /// Opens the key read-only, so a read needs no administrator rights; a missing key or
+        /// value gives the caller's value as the default.
         /// </summary>
         public object ReadRegistryValue(string key, object value)
         {
             object value1 = null;
 
-            // Writes under HKEY_LOCAL_MACHINE, which normally needs administrator rights or
-            // CreateSubKey throws.
             using (RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine)
             {
-                using (RegistryKey registryKey = localMachine.CreateSubKey(RegistryVersionControlPath))
+                using (RegistryKey registryKey = localMachine.OpenSubKey(RegistryVersionControlPath))
                 {
-                    value1 = registryKey.GetValue(key, value);
-                    registryKey.Flush();
+                    value1 = registryKey?.GetValue(key, value) ?? value;
+                    registryKey?.Flush();
                 }
 
                 localMachine.Flush();
