@@ -59,6 +59,14 @@ namespace Tests
                 var cached = order.GetCalcData();
                 Assert.Equal(ResponceStatus.ok, cached.Status);
                 Assert.Equal(900m, cached.Cart.Positions.Sum(p => p.NewPrice));
+
+                // An order whose cart cannot be built (two lines with one id) is not calculated,
+                // and later changes still are.
+                var broken = env.Host.OpenOrder(2, ("Pizza", 1));
+                broken.ItemList.Add(new OrderItem { Id = broken.ItemList[0].Id, Product = env.Gift, Amount = 1, Price = 150 });
+                env.Host.Add(2, ("Lemonade", 1));
+                env.Host.Add(1, ("Lemonade", 1));
+                Assert.Equal(2, env.Received("api/v2/marketing-actions/calc").Length);
             }
         }
 
@@ -118,7 +126,7 @@ namespace Tests
                 env.Host.Close(7);
                 env.Host.Close(7);
 
-                var purchase = env.Received("api/v2/purchases/new").First();
+                var purchase = env.Received("api/v2/purchases/new").Single();
                 Assert.Equal(TestEnvironment.GuestPhone, purchase["user_phone"]);
                 Assert.Equal("30", purchase["discount_points_writeoff"]);
                 Assert.Single(JObject.Parse(purchase["cart"]).Properties());
@@ -127,6 +135,26 @@ namespace Tests
                 Assert.Equal($"7 / {order.Id}", gift["order_num"]);
                 Assert.True(order.ItemList.Single(i => i.Product == env.Gift).IsGiven());
                 Assert.Equal(500 + 32 - 30, (int)env.Server.Loyalty.FindUser(TestEnvironment.GuestPhone)["points"]);
+
+                // A gift the answering service refuses is not offered again.
+                var unknownGift = env.Host.AddProduct("Cake", 200);
+                var cakeOrder = env.Host.OpenOrder(9, ("Pizza", 1));
+                cakeOrder.CheckIn(new UserCheckinData { UserPhone = TestEnvironment.GuestPhone, TotalPoints = 500 });
+                session = env.Host.CreateEditSession();
+                session.AddGift(cakeOrder, unknownGift, 1);
+                env.Host.SubmitChanges(env.Host.AuthenticateByPin(Host.PluginUserPin), session);
+                env.Host.Close(9);
+                Assert.True(cakeOrder.ItemList.Single(i => i.Product == unknownGift).IsGiven());
+
+                // No gifts go with a purchase the service refused.
+                var refused = env.Host.OpenOrder(10, ("Pizza", 1));
+                refused.CheckIn(new UserCheckinData { UserPhone = TestEnvironment.GuestPhone, TotalPoints = 500 });
+                refused.SetPoints(5000);
+                session = env.Host.CreateEditSession();
+                session.AddGift(refused, env.Gift, 1);
+                env.Host.SubmitChanges(env.Host.AuthenticateByPin(Host.PluginUserPin), session);
+                env.Host.Close(10);
+                Assert.Equal(2, env.Received("api/v2/gifts/purchases/new").Length);
             }
         }
 

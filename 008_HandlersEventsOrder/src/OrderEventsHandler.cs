@@ -122,9 +122,9 @@ namespace Handlers.Events.Order
                             {CreatePurchaseParam.force_complete, ForceCompliteDefaultValue},
                             {CreatePurchaseParam.attrs, attributes}
                         }, new KeyValuePair<UserIdParam, object>(UserIdParam.user_phone, order.GetCheckInData()?.UserPhone));
-                    // Gifts are sent only after CreatePurchase returns, because SetGift refers to
-                    // the purchase through the same purchase_ext_id.
-                    SendGifts(order);
+                    // Gifts are sent only after CreatePurchase has created the purchase, because
+                    // SetGift refers to it through the same purchase_ext_id.
+                    if (response?.Status == ResponceStatus.ok) SendGifts(order);
                     return response;
                 }
                 return PurchaseClient.CreatePurchase(
@@ -234,19 +234,26 @@ namespace Handlers.Events.Order
                 .Select(e => e.Entity)
                 .Subscribe(order =>
                     {
-                        // This subscription has no error handler, so an exception here reaches the
-                        // stream as an error rather than being logged.
-                        order.DoCalcAndAdd();
+                        // A failed calculation is logged by DoCalcAndAdd and caught here, so it
+                        // does not end this subscription.
+                        try
+                        {
+                            order.DoCalcAndAdd();
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 )
             );
-            // A closed order is reported on every Updated event while its status is Closed.
+            // A closed order is reported once, on its first Updated event with the status Closed.
             subscriptions.Add(NotificationService.OrderChanged
                 .Where(e => e.Entity.IsSavedOnCurrentTerminal())
                 .Where(e => !(e.Entity is IDeliveryOrder))
                 .Where(e => e.EventType == EntityEventType.Updated)
                 .Where(e => e.Entity.Status == OrderStatus.Closed)
                 .Select(e => e.Entity)
+                .Distinct(order => order.Id)
                 .Subscribe(OrderClose)
             );
             subscriptions.Add(NotificationService.SubscribeOnOrderStorning(OnDeleteOrder));
@@ -336,11 +343,11 @@ namespace Handlers.Events.Order
         {
             try
             {
-                // All returned items go in a single ReturnPurchase call under the purchase number
-                // used when the order was closed.
+                // All returned product items go in a single ReturnPurchase call under the purchase
+                // number used when the order was closed; other lines are left out.
                 PurchaseClient.ReturnPurchase(order.GetOrderNumForPelnoLor(),
                     orderRootItems
-                        .Select(item => item as IOrderProductItem)
+                        .OfType<IOrderProductItem>()
                         .ToDictionary(
                             item => item.Id.ToInt32(), 
                             item => new ReturnPosition
@@ -380,10 +387,10 @@ namespace Handlers.Events.Order
                             }
                         }
                     );
-                    // A gift is also marked given when the request fails but the ping status is
-                    // non-zero; a given gift is never sent again.
-                    if (response.Status == ResponceStatus.ok ||
-                        Ping.Send(PelnoLorConfig.Server).Status != 0)
+                    // A gift is also marked given when the request fails but the server answers
+                    // ping, so its refusal is final; a given gift is never sent again.
+                    if (response?.Status == ResponceStatus.ok ||
+                        Ping.Send(PelnoLorConfig.Server).Status == 0)
                     {
                         item.SetGiven();
                         Logger?.Info($"Gift '{item.Id}' in order '{order.Id}' is given");

@@ -429,6 +429,8 @@ namespace Servers
             var user = UserOrFail(q);
             var gift = new JObject { ["gift_id"] = q["gift_id"] ?? q["sku"], ["order_num"] = q["order_num"], ["user_phone"] = user["phone"] };
             if (gift["gift_id"].Type == JTokenType.Null) throw new LoyaltyException("Не указан подарок");
+            var id = ((string)gift["gift_id"]).Trim('"');
+            if (!data["gifts"].Any(g => id == (string)g["id"] || id == (string)g["sku"])) throw new LoyaltyException("Подарок не найден");
             GiftPurchases.Add(gift);
             return Ok(new JObject { ["gift_id"] = gift["gift_id"], ["order_num"] = gift["order_num"], ["user"] = new JObject { ["id"] = user["id"], ["Phone"] = user["phone"] } });
         }
