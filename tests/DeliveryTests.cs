@@ -14,13 +14,18 @@ namespace Tests
         {
             using (var env = new TestEnvironment())
             {
+                var existing = Guid.NewGuid();
+                env.Host.BringDelivery(9, existing, "EVO", null, ("Pizza", 1));
                 env.StartPlugin();
                 var deliveryId = Guid.Parse(TestEnvironment.PartnerDeliveryId);
 
                 env.Host.BringDelivery(10, deliveryId, "evo", "+79001234567", ("Pizza", 1));
                 env.Host.BringDelivery(11, Guid.NewGuid(), "SITE", "+79007654321", ("Pizza", 1));
                 env.Host.BringDelivery(12, deliveryId, "EVO", "+79001234567", ("Pizza", 1));
+                env.Host.Add(9, ("Lemonade", 1));
 
+                // A delivery that existed at start-up is not recorded when it changes.
+                Assert.Empty(env.Received($"orders/{existing}"));
                 Assert.Single(env.Received($"orders/{deliveryId}"));
                 var purchase = env.Received("api/v2/purchases/new").Single();
                 Assert.Equal($"10 / {deliveryId}", purchase["order_num"]);

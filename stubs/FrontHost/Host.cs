@@ -93,6 +93,11 @@ namespace FrontHost
             var order = Find(number);
             AddItems(order, items);
             Raise(order, EntityEventType.Updated);
+            if (order is DeliveryOrder delivery)
+            {
+                Guard(() => deliveryOrderChanged.OnNext(new EntityChangedEventArgs<IDeliveryOrder>(delivery, EntityEventType.Updated)));
+            }
+
             return order;
         }
 

@@ -32,9 +32,9 @@ namespace PelnoLorPlugin.Processors
             try
             {
                 var norvimexConfig = ConfigDIController.Kernel.Get<INorvimexClientConfig>();
-                // A fresh file logger is created on every click, so Logger is null until the
-                // button has been pressed once.
-                Logger = new LoggerConfiguration()
+                // The file logger is created on the first click, so Logger is null until the
+                // button has been pressed once; later clicks reuse it.
+                Logger ??= new LoggerConfiguration()
                     .WriteTo.File("norvimex_log.txt")
                     .CreateLogger();
 
@@ -72,6 +72,7 @@ namespace PelnoLorPlugin.Processors
         public void Dispose()
         {
             subscription.Dispose();
+            (Logger as IDisposable)?.Dispose();
         }
     }
 }

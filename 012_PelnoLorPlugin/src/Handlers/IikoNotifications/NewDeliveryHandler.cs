@@ -32,9 +32,9 @@ namespace PelnoLorPlugin.Handlers.IikoNotifications
 
         internal NewDeliveryHandler()
         {
-            // Seeds the list with delivery orders that already exist at start-up, so orders seen
-            // before start-up are not sent again.
-            SendedOrderIds = PluginContext.Operations.GetOrders().Where(item => item is Resto.Front.Api.Data.Orders.IDeliveryOrder).Select(item => item.Id).ToList();
+            // Seeds the list with the delivery ids of delivery orders that already exist at
+            // start-up, so orders seen before start-up are not sent again.
+            SendedOrderIds = PluginContext.Operations.GetOrders().OfType<Resto.Front.Api.Data.Orders.IDeliveryOrder>().Select(item => item.DeliveryId).ToList();
             Logger = LogManager.LogDIController.GetLogger("NewDeliveryHandler");
             var cyvorixAuthorizationHelper = new CyvorixAuthorizationHelper();
             var authorizationToken = cyvorixAuthorizationHelper.TryGetAuthenticationToken();

@@ -118,8 +118,8 @@ namespace PelnoLorPlugin.Views.ActionSelector
                 // The discount is computed from the same calculation response as the gifts, so
                 // both reflect one server answer.
                 editSession.CalcAndAddPelnoLorDiscount(order, Logger, calcRsp);
-                // A failed submit is only logged at info level and the session still closes,
-                // leaving the order unchanged.
+                // A failed submit is logged and shown to the cashier, and the session still
+                // closes, leaving the order unchanged.
                 try
                 {
                     // Save order
@@ -127,7 +127,8 @@ namespace PelnoLorPlugin.Views.ActionSelector
                 }
                 catch (Exception e)
                 {
-                    Logger.Info(e.Message);
+                    Logger.Error(e, e.Message);
+                    OperationService.AddErrorMessage($"Не удалось применить скидку и подарки PelnoLor. {e.Message}", "PelnoLor", TimeSpan.FromSeconds(10));
                 }
                 WindowDIController.GetViewController().CloseSession();
             }

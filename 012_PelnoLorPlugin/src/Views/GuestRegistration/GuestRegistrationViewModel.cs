@@ -151,7 +151,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
         {
             get
             {
-                return _numberSecondsBeforeSending == 0 && !IsCorrectSmsCode && _phone?.Length >= 10;
+                return _numberSecondsBeforeSending <= 0 && !IsCorrectSmsCode && _phone?.Length >= 10;
             }
         }
 
@@ -442,7 +442,8 @@ namespace PelnoLorPlugin.Views.GuestRegistration
 
                         _sendedSmsCode = smsCodeResponce.SmsCode;
 
-                        _sendCodeBackgroundWorker = new BackgroundWorker();
+                        _sendCodeBackgroundWorker?.CancelAsync();
+                        _sendCodeBackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
                         _sendCodeBackgroundWorker.DoWork += SendCodeBackgroundWorkerAction;
                         _sendCodeBackgroundWorker.RunWorkerAsync();
                     }
@@ -481,11 +482,13 @@ namespace PelnoLorPlugin.Views.GuestRegistration
         {
             try
             {
+                // A worker replaced by a new sending stops without touching the new countdown.
+                var worker = (BackgroundWorker)sender;
                 NumberSecondsBeforeSending = 30;
-                while (NumberSecondsBeforeSending > 0 || e.Cancel)
+                while (NumberSecondsBeforeSending > 0 && !worker.CancellationPending)
                 {
                     Thread.Sleep((int)TimeSpan.FromSeconds(1).TotalMilliseconds);
-                    NumberSecondsBeforeSending--;
+                    if (!worker.CancellationPending) NumberSecondsBeforeSending--;
                 }
             }
             catch (Exception ex)

@@ -117,7 +117,7 @@ namespace PelnoLorPlugin.Views.NewCard
             }
         }
 
-        public bool CanSendSms => _numberSecondsBeforeSending == 0 && !IsCorrectSmsCode && _phone?.Length >= 10;
+        public bool CanSendSms => _numberSecondsBeforeSending <= 0 && !IsCorrectSmsCode && _phone?.Length >= 10;
         public RelayCommand<IView> CloseCommand => new RelayCommand<IView>(view =>
             {
                 WindowDIController.GetViewController().CloseSession();
@@ -289,7 +289,8 @@ namespace PelnoLorPlugin.Views.NewCard
                 );
 
                 _sendedSmsCode = responce.SmsCode;
-                _sendCodeBackgroundWorker = new BackgroundWorker();
+                _sendCodeBackgroundWorker?.CancelAsync();
+                _sendCodeBackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
                 _sendCodeBackgroundWorker.DoWork += SendCodeBackgroundWorkerAction;
                 _sendCodeBackgroundWorker.RunWorkerAsync();
             }
@@ -327,11 +328,13 @@ namespace PelnoLorPlugin.Views.NewCard
         {
             try
             {
+                // A worker replaced by a new sending stops without touching the new countdown.
+                var worker = (BackgroundWorker)sender;
                 NumberSecondsBeforeSending = 30;
-                while (NumberSecondsBeforeSending > 0 || e.Cancel)
+                while (NumberSecondsBeforeSending > 0 && !worker.CancellationPending)
                 {
                     Thread.Sleep((int)TimeSpan.FromSeconds(1).TotalMilliseconds);
-                    NumberSecondsBeforeSending--;
+                    if (!worker.CancellationPending) NumberSecondsBeforeSending--;
                 }
             }
             catch (Exception ex)

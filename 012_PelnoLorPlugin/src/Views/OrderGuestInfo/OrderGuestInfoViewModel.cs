@@ -107,6 +107,7 @@ namespace PelnoLorPlugin.Views.OrderGuestInfo
             catch (Exception e)
             {
                 Logger.Error(e, e.Message);
+                OperationService.AddErrorMessage($"Не удалось применить скидку и подарки PelnoLor. {e.Message}", "PelnoLor", TimeSpan.FromSeconds(10));
             }
 
             WindowDIController.GetViewController().CloseSession();

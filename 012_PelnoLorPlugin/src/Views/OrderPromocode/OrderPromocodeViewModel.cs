@@ -68,6 +68,8 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                 }
                 else
                 {
+                    // An edited code has to be applied again before paying.
+                    if (value != _promocode) IsPromoCodeApplied = false;
                     _promocode = value;
                 }
 
@@ -235,6 +237,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                         catch (Exception ex)
                         {
                             Logger.Error(ex, ex.Message);
+                            OperationService.AddErrorMessage($"Не удалось применить скидку и подарки PelnoLor. {ex.Message}", "PelnoLor", TimeSpan.FromSeconds(10));
                         }
 
                         view.Close();
@@ -266,6 +269,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                         catch (Exception ex)
                         {
                             Logger.Error(ex, ex.Message);
+                            OperationService.AddErrorMessage($"Не удалось применить скидку и подарки PelnoLor. {ex.Message}", "PelnoLor", TimeSpan.FromSeconds(10));
                         }
 
                         view.Close();

@@ -137,7 +137,8 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
                         {
                             OperationService.AddNotificationMessage("Смс код отправлен", "PelnoLor", TimeSpan.FromSeconds(10));
                             _sendedSmsCode = response.SmsCode;
-                            _sendCodeBackgroundWorker = new BackgroundWorker();
+                            _sendCodeBackgroundWorker?.CancelAsync();
+                            _sendCodeBackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
                             _sendCodeBackgroundWorker.DoWork += new DoWorkEventHandler(SendCodeBackgroundWorkerAction);
                             _sendCodeBackgroundWorker.RunWorkerAsync();
                         }
@@ -146,7 +147,7 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
                             OperationService.AddErrorMessage("Смс код не был отправлен", "PelnoLor", TimeSpan.FromSeconds(3));
                         }
                     },
-                    o => _numberSecondsBeforeSending == 0 && !IsCorrectSmsCode
+                    o => _numberSecondsBeforeSending <= 0 && !IsCorrectSmsCode
                 );
             }
         }
@@ -220,11 +221,13 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
         {
             try
             {
+                // A worker replaced by a new sending stops without touching the new countdown.
+                var worker = (BackgroundWorker)sender;
                 NumberSecondsBeforeSending = 30;
-                while (NumberSecondsBeforeSending > 0 || e.Cancel)
+                while (NumberSecondsBeforeSending > 0 && !worker.CancellationPending)
                 {
                     Thread.Sleep((int)TimeSpan.FromSeconds(1).TotalMilliseconds);
-                    NumberSecondsBeforeSending--;
+                    if (!worker.CancellationPending) NumberSecondsBeforeSending--;
                 }
             }
             catch (Exception ex)
