@@ -90,7 +90,7 @@ namespace NinjectKernel.DIModules.Models
         /// </summary>
         public void AddErrorMessage(string message, string sender, TimeSpan? timeout) =>
             Console.WriteLine($"[MESSAGE][ERROR] {message}\n" +
-                              $"         sender: {sender}"+
+                              $"         sender: {sender}\n"+
                              $"        timeout: {timeout}");
 
         public void AddIikoCardReferrerToOrder(IOrder order, Guid referrerId) => throw new NotImplementedException();
@@ -108,7 +108,7 @@ namespace NinjectKernel.DIModules.Models
         /// </summary>
         public void AddNotificationMessage(string message, string sender, TimeSpan? timeout) =>
             Console.WriteLine($"[MESSAGE][INFO] {message}\n" +
-                              $"        sender: {sender}" +
+                              $"        sender: {sender}\n" +
                              $"       timeout: {timeout}");
 
         /// <summary>
