@@ -78,11 +78,18 @@ namespace Tests
                 failing.Start();
                 new Thread(() =>
                 {
-                    while (failing.IsListening)
+                    try
                     {
-                        var context = failing.GetContext();
-                        context.Response.StatusCode = 503;
-                        context.Response.Close();
+                        while (true)
+                        {
+                            var context = failing.GetContext();
+                            context.Response.StatusCode = 503;
+                            context.Response.Close();
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // The listener is closed.
                     }
                 }) { IsBackground = true }.Start();
                 new RequestsSaviorWorker(isRun: false).Elapsed();

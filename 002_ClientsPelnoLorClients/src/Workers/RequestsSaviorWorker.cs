@@ -35,8 +35,8 @@ namespace Clients.PelnoLorClients.Workers
             }
 
             // A new client is built per attempt so it follows the current server setting from
-            // configuration.
-            var client = new RestClient(new Uri(PelnoLorConfig.Server))
+            // configuration; it is disposed when the attempt ends.
+            using var client = new RestClient(new Uri(PelnoLorConfig.Server))
             {
                 Authenticator = ClientsDIController.Kernel.Get<IAuthenticator>()
             };
