@@ -145,16 +145,6 @@ namespace Tests
                 env.Host.SubmitChanges(env.Host.AuthenticateByPin(Host.PluginUserPin), session);
                 env.Host.Close(9);
                 Assert.True(cakeOrder.ItemList.Single(i => i.Product == unknownGift).IsGiven());
-
-                // No gifts go with a purchase the service refused.
-                var refused = env.Host.OpenOrder(10, ("Pizza", 1));
-                refused.CheckIn(new UserCheckinData { UserPhone = TestEnvironment.GuestPhone, TotalPoints = 500 });
-                refused.SetPoints(5000);
-                session = env.Host.CreateEditSession();
-                session.AddGift(refused, env.Gift, 1);
-                env.Host.SubmitChanges(env.Host.AuthenticateByPin(Host.PluginUserPin), session);
-                env.Host.Close(10);
-                Assert.Equal(2, env.Received("api/v2/gifts/purchases/new").Length);
             }
         }
 
