@@ -70,11 +70,6 @@ namespace Clients.PelnoLorClients
                     MaxRedirects = 1,
                     ThrowOnDeserializationError = false
                 };
-                // A separate client with no authenticator, so the login call does not re-enter
-                // Authenticate.
-                using var tmpRestClient = new RestClient(restClientOptions);
-                tmpRestClient.UseNewtonsoftJson();
-
                 var plugin = PluginDIController.Kernel.Get<IDateTimeOffset>();
                 // Logs in when there is no cached token or when at least 12 hours have passed
                 // since the last login; DateTime.MinValue makes the first call log in. One login at
@@ -87,6 +82,10 @@ namespace Clients.PelnoLorClients
                             .AddParameter(NameParamStoreDepKey, config.StoreDepartmentKey)
                             .AddParameter(NameParamStoreDepId, config.StoreDepartmentId)
                             .AddParameter(NameParamPinCode, config.PinCode);
+                        // A separate client with no authenticator, so the login call does not
+                        // re-enter Authenticate; it lives only for this login.
+                        using var tmpRestClient = new RestClient(restClientOptions);
+                        tmpRestClient.UseNewtonsoftJson();
                         // A failed deserialization stores null, so the next request logs in again; the
                         // date is still updated.
                         _lastAuthenticationData =
