@@ -70,13 +70,13 @@ namespace Clients.PelnoLorClients
                     MaxRedirects = 1,
                     ThrowOnDeserializationError = false
                 };
-                var plugin = PluginDIController.Kernel.Get<IDateTimeOffset>();
+                var dateTimeOffset = PluginDIController.Kernel.Get<IDateTimeOffset>();
                 // Logs in when there is no cached token or when at least 12 hours have passed
                 // since the last login; DateTime.MinValue makes the first call log in. One login at
                 // a time, so concurrent requests share its token.
                 lock (_loginLock)
                 {
-                    if (_lastAuthenticationData is null || plugin.Now.DateTime >= _lastAuthenticationDate.AddHours(12))
+                    if (_lastAuthenticationData is null || dateTimeOffset.Now.DateTime >= _lastAuthenticationDate.AddHours(12))
                     {
                         var tmpRequest = new RestRequest(UriPathForLogin, Method.Get)
                             .AddParameter(NameParamStoreDepKey, config.StoreDepartmentKey)
@@ -90,7 +90,7 @@ namespace Clients.PelnoLorClients
                         // date is still updated.
                         _lastAuthenticationData =
                             tmpRestClient.Execute<AuthenticationResponce>(tmpRequest, Logger).Data;
-                        _lastAuthenticationDate = plugin.Now.DateTime;
+                        _lastAuthenticationDate = dateTimeOffset.Now.DateTime;
                     }
                 }
                 // Overwrites any token and store_department_id already set. A null token is still
@@ -107,6 +107,7 @@ namespace Clients.PelnoLorClients
                 return new ValueTask(Task.FromException(ex));
             }
         }
+
+        #endregion
     }
-    #endregion
 }

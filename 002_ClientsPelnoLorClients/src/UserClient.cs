@@ -98,16 +98,16 @@ namespace Clients.PelnoLorClients
         /// A cached answer younger than five seconds is returned without a request; the key
         /// includes the history flag, so answers with and without history are cached apart.
         /// </summary>
-        public UserResponce GetUserInfo(KeyValuePair<UserIdParam, object> userIdParam, int history = 1)
+        public UserResponce GetUserInfo(KeyValuePair<UserIdParam, object> userIdParam, int history = HistoryDefaultValue)
         {
             try
             {
                 // Value must not be null: GetHashCode on null throws and yields an error response.
                 string key = $"{history} {userIdParam.Value.GetHashCode()}";
-                var varString = Cache.Get(key, nameof(UserResponce));
-                if (!string.IsNullOrWhiteSpace(varString))
+                var cachedValue = Cache.Get(key, nameof(UserResponce));
+                if (!string.IsNullOrWhiteSpace(cachedValue))
                 {
-                    return varString.JsonDeserialize<UserResponce>();
+                    return cachedValue.JsonDeserialize<UserResponce>();
                 }
 
                 RestSharp.RestRequest request = new RestSharp.RestRequest()
@@ -225,10 +225,10 @@ namespace Clients.PelnoLorClients
                 // The key is just the id hash, so tags and balance rely on the cache section name
                 // to stay apart.
                 var key = $"{userIdParam.Value.GetHashCode()}";
-                var varString = Cache.Get(key, nameof(UserTagsResponce));
-                if (!string.IsNullOrWhiteSpace(varString))
+                var cachedValue = Cache.Get(key, nameof(UserTagsResponce));
+                if (!string.IsNullOrWhiteSpace(cachedValue))
                 {
-                    return varString.JsonDeserialize<UserTagsResponce>();
+                    return cachedValue.JsonDeserialize<UserTagsResponce>();
                 }
 
                 RestSharp.RestRequest request = new RestSharp.RestRequest()
@@ -263,10 +263,10 @@ namespace Clients.PelnoLorClients
             try
             {
                 var key = $"{userIdParam.Value.GetHashCode()}";
-                var varString = Cache.Get(key, nameof(ActionsBalanceResponce));
-                if (!string.IsNullOrWhiteSpace(varString))
+                var cachedValue = Cache.Get(key, nameof(ActionsBalanceResponce));
+                if (!string.IsNullOrWhiteSpace(cachedValue))
                 {
-                    return varString.JsonDeserialize<ActionsBalanceResponce>();
+                    return cachedValue.JsonDeserialize<ActionsBalanceResponce>();
                 }
 
                 RestSharp.RestRequest request = new RestSharp.RestRequest()
@@ -298,10 +298,10 @@ namespace Clients.PelnoLorClients
                 // The variable name is part of the key, so each variable of a user is cached
                 // separately.
                 var key = $"{name} {userIdParam.Value.GetHashCode()}";
-                var varString = Cache.Get(key, nameof(VariableResponce));
-                if (!string.IsNullOrWhiteSpace(varString))
+                var cachedValue = Cache.Get(key, nameof(VariableResponce));
+                if (!string.IsNullOrWhiteSpace(cachedValue))
                 {
-                    return varString.JsonDeserialize<VariableResponce>();
+                    return cachedValue.JsonDeserialize<VariableResponce>();
                 }
 
                 RestSharp.RestRequest request = new RestSharp.RestRequest()

@@ -29,7 +29,7 @@ namespace Clients.PelnoLorClients.Extensions
 
         /// <summary>Расчет и добавление PelnoLor скидки</summary>
         public static void CalcAndAddPelnoLorDiscount(this IEditSession editSession, IOrder order, ILogger logger, CalcResponce resp,
-            decimal points = 0)
+            decimal points = DefaultPointsValue)
         {
             if (editSession == null)
             {
@@ -49,12 +49,12 @@ namespace Clients.PelnoLorClients.Extensions
                 // Example: old prices 500 and 300, new prices 450 and 250, so the discount below
                 // is 800 - 700 = 100. Only the position prices are summed, so quantities are not
                 // multiplied in.
-                decimal totalDiscount = resp.Cart.Positions.Select(i => i.Price).Sum();
+                decimal totalPrice = resp.Cart.Positions.Select(i => i.Price).Sum();
                 decimal totalResult = resp.Cart.Positions.Select(i => i.NewPrice).Sum();
 
-                decimal calcResultDiscountAmount = totalDiscount - totalResult;
+                decimal calcResultDiscountAmount = totalPrice - totalResult;
 
-                logger.Info($"Старая цена корзины от PelnoLor: {totalDiscount}");
+                logger.Info($"Старая цена корзины от PelnoLor: {totalPrice}");
                 logger.Info($"Новая цена корзины от PelnoLor: {totalResult}");
                 logger.Info($"Сумма баллов для подстановки в чек: {points}");
                 logger.Info($"Расчетная сумма скидки для подстановки в чек: {calcResultDiscountAmount}");

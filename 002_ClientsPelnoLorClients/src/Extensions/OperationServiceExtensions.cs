@@ -22,11 +22,9 @@ namespace Clients.PelnoLorClients.Extensions
                 throw new ArgumentNullException(nameof(operationService));
             }
 
-            IDiscountType type = operationService
+            return operationService
                 .GetDiscountTypes()
                 .FirstOrDefault(i => i.Name.Equals("PelnoLor", StringComparison.OrdinalIgnoreCase));
-
-            return type;
         }
 
         /// <summary>
@@ -40,11 +38,9 @@ namespace Clients.PelnoLorClients.Extensions
                 throw new ArgumentNullException(nameof(operationService));
             }
 
-            IPaymentType type = operationService
+            return operationService
                 .GetPaymentTypes()
                 .FirstOrDefault(i => i.Name.Equals("PelnoLor", StringComparison.OrdinalIgnoreCase));
-
-            return type;
         }
 
         public static IPaymentType GetPelnoLorDiscountPaymentType(this IOperationService operationService)
@@ -56,12 +52,10 @@ namespace Clients.PelnoLorClients.Extensions
 
             // Either of the two names is accepted, and the first match in GetPaymentTypes order
             // wins.
-            IPaymentType type = operationService
+            return operationService
                 .GetPaymentTypes()
                 .FirstOrDefault(i => i.Name.Equals("PelnoLorDiscount", StringComparison.OrdinalIgnoreCase) || 
                                      i.Name.Equals("Скидка Norvimex Club", StringComparison.OrdinalIgnoreCase));
-
-            return type;
         }
 
         #endregion

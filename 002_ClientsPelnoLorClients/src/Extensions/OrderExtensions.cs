@@ -25,7 +25,7 @@ namespace Clients.PelnoLorClients.Extensions
                 throw new ArgumentNullException(nameof(order));
             }
 
-            var args = new OrderAttributes
+            return new OrderAttributes
             {
                 PaymentType = GetPaymentType(order),
                 DeliveryType = GetDeliveryType(order),
@@ -36,7 +36,6 @@ namespace Clients.PelnoLorClients.Extensions
                 WaiterId = order.Waiter?.Id,
                 BeforeTotalPoints = userCheckinData?.TotalPoints,
             };
-            return args;
         }
 
         /// <summary>Получить тип доставки заказа</summary>
