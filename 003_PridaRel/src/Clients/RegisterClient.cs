@@ -27,12 +27,12 @@ namespace PridaRel.Clients
                 {
                     Method = Method.Post
                 };
-                var object_ = new ConnectRequestData()
+                var requestData = new ConnectRequestData()
                 {
                     RegistrationToken = registrationToken,
                     TerminalId = terminalGroupId
                 };
-                request.AddJsonBody(object_);
+                request.AddJsonBody(requestData);
                 // Uses RestSharp's own Execute, not the logging extension, so the registration
                 // token in the body is not logged with the request.
                 var response = RestClient.Execute<ConnectResponseData>(request);

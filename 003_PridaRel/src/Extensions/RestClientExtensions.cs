@@ -19,14 +19,14 @@ namespace PridaRel.Extensions
             {
                 // Only GetOrPost, header and body parameters are kept; the body is the first
                 // RequestBody value, or null when there is none.
-                var _request = new
+                var requestLog = new
                 {
                     Resource = request.Resource,
                     Parameters = request.Parameters?.Where(i => i.Type == ParameterType.GetOrPost).ToDictionary(item => item.Name, item => item.Value),
                     Cookies = request.Parameters?.Where(i => i.Type == ParameterType.HttpHeader && !string.Equals(i.Name, "Authorization", StringComparison.OrdinalIgnoreCase)).ToDictionary(item => item.Name, item => item.Value),
                     Body = request.Parameters?.Where(i => i.Type == ParameterType.RequestBody).ToDictionary(item => item.Name, item => item.Value).FirstOrDefault().Value
                 };
-                var _response = new
+                var responseLog = new
                 {
                     Status = response?.StatusCode,
                     Content = response?.Content,
@@ -38,9 +38,9 @@ namespace PridaRel.Extensions
                 if (response == null)
                     logger?.Error("{Method} {PathAndQuery} не выполнен.", request.Method, client.BuildUri(request).PathAndQuery);
                 else if (response.ErrorException != null || !response.IsSuccessful)
-                    logger?.Error(response.ErrorException, "{Method} {PathAndQuery} не выполнен.\n{@Request}\n{@Response}", request.Method, client.BuildUri(request).PathAndQuery, _request, _response);
+                    logger?.Error(response.ErrorException, "{Method} {PathAndQuery} не выполнен.\n{@Request}\n{@Response}", request.Method, client.BuildUri(request).PathAndQuery, requestLog, responseLog);
                 else
-                    logger?.Information(response.ErrorException, "{Method} {PathAndQuery}\n{@Request}\n{@Response}", request.Method, client.BuildUri(request).PathAndQuery, _request, _response);
+                    logger?.Information(response.ErrorException, "{Method} {PathAndQuery}\n{@Request}\n{@Response}", request.Method, client.BuildUri(request).PathAndQuery, requestLog, responseLog);
             }
             catch(Exception e)
             {
