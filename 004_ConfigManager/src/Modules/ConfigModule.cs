@@ -12,11 +12,11 @@ namespace ConfigManager.Modules
         {
             // Singleton scope means each file is read once on first resolve; edits on disk need a
             // restart.
-            Bind<IPelnoLorConfig>().ToMethod((rule => ConfigLoader.PelnoLorConfigLoad())).InSingletonScope();
+            Bind<IPelnoLorConfig>().ToMethod(context => ConfigLoader.PelnoLorConfigLoad()).InSingletonScope();
             // A missing config.json surfaces here as an activation failure when the first
             // dependent is resolved.
-            Bind<IPluginConfig>().ToMethod((rule => ConfigLoader.PluginConfigLoad())).InSingletonScope();
-            Bind<INorvimexClientConfig>().ToMethod((rule => ConfigLoader.NorvimexClientConfigLoad())).InSingletonScope();
+            Bind<IPluginConfig>().ToMethod(context => ConfigLoader.PluginConfigLoad()).InSingletonScope();
+            Bind<INorvimexClientConfig>().ToMethod(context => ConfigLoader.NorvimexClientConfigLoad()).InSingletonScope();
         }
     }
 }
