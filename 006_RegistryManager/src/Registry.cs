@@ -26,26 +26,26 @@ namespace RegistryManager
         /// </summary>
         public object ReadRegistryValue(string key, object value)
         {
-            object value1 = null;
+            object result = null;
 
             using (RegistryKey localMachine = Microsoft.Win32.Registry.LocalMachine)
             {
                 using (RegistryKey registryKey = localMachine.OpenSubKey(RegistryVersionControlPath))
                 {
-                    value1 = registryKey?.GetValue(key, value) ?? value;
+                    result = registryKey?.GetValue(key, value) ?? value;
                     registryKey?.Flush();
                 }
 
                 localMachine.Flush();
             }
 
-            return value1;
+            return result;
         }
 
         public void WriteRegistryValue(string key, string value)
         {
             // Stores the text as a plain REG_SZ string value.
-            WriteRegistryValue(key, value as object, RegistryValueKind.String);
+            WriteRegistryValue(key, value, RegistryValueKind.String);
         }
 
         public void WriteRegistryValue(string key, object value, RegistryValueKind kind)
