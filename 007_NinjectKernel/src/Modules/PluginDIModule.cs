@@ -65,8 +65,5 @@ internal class PluginDIModule : NinjectModule
         Bind<IPing>().To<Ping>();
         // Fully qualified because the wrapper shares its name with System.DateTimeOffset.
         Bind<IDateTimeOffset>().To<Wrappers.DateTimeOffset>();
-
-        return;
-
     }
 }

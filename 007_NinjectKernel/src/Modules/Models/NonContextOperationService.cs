@@ -178,9 +178,7 @@ namespace NinjectKernel.Modules.Models
         {
             // Returns a mock with nothing set up, so the edit session is never applied and every
             // member gives Moq's defaults.
-            var results = new Mock<ISubmittedEntities>();
-            
-            return results.Object;
+            return new Mock<ISubmittedEntities>().Object;
         }
     }
 }
