@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using Clients;
@@ -143,10 +144,11 @@ namespace Handlers.Events.Order
                 // Every failure is turned into a response with status error and the exception
                 // message, so callers get a value instead of an exception.
                 Logger?.Error(e, e.Message);
-                var errorResponce = new PurchaseResponce();
-                errorResponce.Status = ResponceStatus.error;
-                errorResponce.Message = e.Message;
-                return errorResponce;
+                return new PurchaseResponce
+                {
+                    Status = ResponceStatus.error,
+                    Message = e.Message
+                };
             }
         }
         
@@ -200,10 +202,11 @@ namespace Handlers.Events.Order
             catch (Exception e)
             {
                 Logger?.Error(e, e.Message);
-                var errorResponce = new PurchaseResponce();
-                errorResponce.Status = ResponceStatus.error;
-                errorResponce.Message = e.Message;
-                return errorResponce;
+                return new PurchaseResponce
+                {
+                    Status = ResponceStatus.error,
+                    Message = e.Message
+                };
             }
         }
 
@@ -390,7 +393,7 @@ namespace Handlers.Events.Order
                     // A gift is also marked given when the request fails but the server answers
                     // ping, so its refusal is final; a given gift is never sent again.
                     if (response?.Status == ResponceStatus.ok ||
-                        Ping.Send(PelnoLorConfig.Server).Status == 0)
+                        Ping.Send(PelnoLorConfig.Server).Status == IPStatus.Success)
                     {
                         item.SetGiven();
                         Logger?.Info($"Gift '{item.Id}' in order '{order.Id}' is given");
