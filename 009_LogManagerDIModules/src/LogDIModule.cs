@@ -1,4 +1,3 @@
-using LogManager.DIModules;
 using Ninject.Modules;
 
 namespace LogManager.DIModules
