@@ -7,21 +7,21 @@ namespace PluginKernel.Providers
         /// <summary>
         /// Swapping this delegate is how every caller of Now sees a pinned or real clock.
         /// </summary>
-        private static Func<DateTime> func_dateTimeNow = () => DateTime.Now;
+        private static Func<DateTime> getNow = () => DateTime.Now;
 
-        public static DateTime Now => func_dateTimeNow();
+        public static DateTime Now => getNow();
 
         public static DateTime SetCurent(DateTime dateTime)
         {
             // Captures the given value, so Now keeps returning this same moment until ResetCurent;
             // the clock does not advance.
-            func_dateTimeNow = () => { return dateTime; };
+            getNow = () => { return dateTime; };
             return Now;
         }
 
         public static DateTime ResetCurent()
         {
-            func_dateTimeNow = () => DateTime.Now;
+            getNow = () => DateTime.Now;
             return Now;
         }
     }
