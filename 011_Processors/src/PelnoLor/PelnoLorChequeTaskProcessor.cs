@@ -138,12 +138,12 @@ namespace Processors.PelnoLor
 
                     if (points > 0)
                     {
-                        afterCheque.Add(new XElement("pair", new XAttribute("left", "Списано бонусов:"), new XAttribute("right", string.Format($"-{points}"))));
+                        afterCheque.Add(new XElement("pair", new XAttribute("left", "Списано бонусов:"), new XAttribute("right", $"-{points}")));
                     }
 
                     if (discount > 0)
                     {
-                        afterCheque.Add(new XElement("pair", new XAttribute("left", "Скидка по акциям:"), new XAttribute("right", string.Format($"-{discount:0.00}"))));
+                        afterCheque.Add(new XElement("pair", new XAttribute("left", "Скидка по акциям:"), new XAttribute("right", $"-{discount:0.00}")));
 
                         // Per-position breakdown of promotional discount; only positions whose new
                         // price is below the old one are listed.
@@ -152,7 +152,7 @@ namespace Processors.PelnoLor
                         .ToList()
                         .ForEach(item =>
                         {
-                            var i = item.Price - item.NewPrice;
+                            var positionDiscount = item.Price - item.NewPrice;
                             var name = "";
                             // A bad or unknown SKU leaves the name empty but still prints the
                             // amount line.
@@ -166,12 +166,12 @@ namespace Processors.PelnoLor
                                 Logger.Error(e, e.Message);
                             }
 
-                            afterCheque.Add(new XElement("pair", new XAttribute("left", $" {name}"), new XAttribute("right", string.Format($"-{i:0.00}"))));
+                            afterCheque.Add(new XElement("pair", new XAttribute("left", $" {name}"), new XAttribute("right", $"-{positionDiscount:0.00}")));
                         });
                     }
 
                     afterCheque.Add(new XElement("line"));
-                    afterCheque.Add(new XElement("pair", new XAttribute("left", "Итого скидка:"), new XAttribute("right", string.Format($"-{totalDiscount:0.00}"))));
+                    afterCheque.Add(new XElement("pair", new XAttribute("left", "Итого скидка:"), new XAttribute("right", $"-{totalDiscount:0.00}")));
                 }
                 var userInfo = order.GetCheckInData();
 
