@@ -29,7 +29,7 @@ namespace PelnoLorPlugin
     /// <summary>The typed form; the parameter is usually the view (CommandParameter).</summary>
     public class RelayCommand<T> : ICommand
     {
-        public readonly Action<T> _execute;
+        private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;
 
         public RelayCommand(Action<T> execute, Func<T, bool> canExecute = null)

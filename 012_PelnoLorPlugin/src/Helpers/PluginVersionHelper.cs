@@ -18,12 +18,12 @@ namespace PelnoLorPlugin.Helpers
         /// </summary>
         public static string GetLastVersion(Uri uri, string projectName, string releaseType)
         {
-            RestClient _client = PluginDIController.Kernel.Get<RestClient>();
-            _client.Options.BaseUrl = uri;
-            RestRequest _request = new RestRequest($@"{projectName}/plugin/{releaseType}/version", Method.Get);
+            RestClient client = PluginDIController.Kernel.Get<RestClient>();
+            client.Options.BaseUrl = uri;
+            RestRequest request = new RestRequest($@"{projectName}/plugin/{releaseType}/version", Method.Get);
             // Removes all whitespace and braces from the response body, so "{ 1.2.3 }\n" becomes
             // "1.2.3".
-            return System.Text.RegularExpressions.Regex.Replace(Encoding.UTF8.GetString(_client.DownloadData(_request)), @"(([\s{}])*)", "");
+            return System.Text.RegularExpressions.Regex.Replace(Encoding.UTF8.GetString(client.DownloadData(request)), @"(([\s{}])*)", "");
         }
     }
 }

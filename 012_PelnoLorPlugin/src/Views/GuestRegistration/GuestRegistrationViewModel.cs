@@ -346,11 +346,11 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                         else if (isHavePhone && !isNotHaveCardNumber)
                         {
                             //попытка создать аккаунт с данным номером карты
-                            UserResponce addUserCartResponce = UserClient.AddUser(
+                            UserResponce addUserCardResponce = UserClient.AddUser(
                                 new Dictionary<UserIdParam, object>() { { UserIdParam.discount_card_no, _cardNumber } }, null);
 
 
-                            if (addUserCartResponce.Status != ResponceStatus.ok)
+                            if (addUserCardResponce.Status != ResponceStatus.ok)
                             {
                                 OperationService.AddErrorMessage("Аккаунт не был создан, номер карты уже занят",
                                     "PelnoLor", TimeSpan.FromSeconds(3));
@@ -397,7 +397,7 @@ namespace PelnoLorPlugin.Views.GuestRegistration
                                 IsNeedSmsVerification = false,
                                 UserPhone = _phone,
                                 OriginId = user.OriginUserId,
-                                TotalPoints = (int)(user.Points?.Confirmed ?? 0),
+                                TotalPoints = user.Points?.Confirmed ?? 0,
                                 FirstName = user.FirstName,
                                 MiddleName = user.MiddleName
                             });

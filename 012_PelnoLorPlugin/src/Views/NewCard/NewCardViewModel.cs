@@ -127,8 +127,7 @@ namespace PelnoLorPlugin.Views.NewCard
             try
             {
                 input.Dispatcher.Invoke(() => input.WindowState = WindowState.Minimized);
-                var value = _viewManager.ShowKeyboard("Введите номер телефона", Phone.Replace("+",""), false, 12, false, false);
-                Phone = value ?? Phone;
+                Phone = _viewManager.ShowKeyboard("Введите номер телефона", Phone.Replace("+",""), false, 12, false, false) ?? Phone;
             }
             catch (Exception)
             {
@@ -149,8 +148,7 @@ namespace PelnoLorPlugin.Views.NewCard
             try
             {
                 input.Dispatcher.Invoke(() => input.WindowState = WindowState.Minimized);
-                var value = _viewManager.ShowKeyboard("Введите код из СМС", Code, false, 4, false, false);
-                Code = value ?? Code;
+                Code = _viewManager.ShowKeyboard("Введите код из СМС", Code, false, 4, false, false) ?? Code;
             }
             catch (Exception)
             {
@@ -171,8 +169,7 @@ namespace PelnoLorPlugin.Views.NewCard
             try
             {
                 input.Dispatcher.Invoke(() => input.WindowState = WindowState.Minimized);
-                var value = _viewManager.ShowKeyboard("Введите номер карты", CardNumber, false, 10, false, false);
-                CardNumber = value ?? CardNumber;
+                CardNumber = _viewManager.ShowKeyboard("Введите номер карты", CardNumber, false, 10, false, false) ?? CardNumber;
             }
             catch (Exception)
             {
@@ -214,7 +211,7 @@ namespace PelnoLorPlugin.Views.NewCard
                             TimeSpan.FromSeconds(3)
                         );
                         return;
-                    };
+                    }
                     
                     var addResult = UserClient.AddUser(new Dictionary<UserIdParam, object>
                     {
@@ -229,7 +226,7 @@ namespace PelnoLorPlugin.Views.NewCard
                             TimeSpan.FromSeconds(3)
                         );
                         return;
-                    };
+                    }
 
                     var mergeResult = UserClient.MergeUsers(new KeyValuePair<MergeFromUserParam, object>(MergeFromUserParam.from_discount_card_no, _cardNumber),
                         new KeyValuePair<MergeToUserParam, object>(MergeToUserParam.to_phone, _phone));

@@ -62,7 +62,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
 
         private void PromocodeTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            var thread = new System.Threading.Tasks.Task(() =>
+            var task = new System.Threading.Tasks.Task(() =>
             {
                 Thread.Sleep(TimeSpan.FromSeconds(1));
                 Dispatcher.BeginInvoke(new ThreadStart(delegate
@@ -71,7 +71,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                 }));
             });
 
-            thread.Start();
+            task.Start();
         }
     }
 }

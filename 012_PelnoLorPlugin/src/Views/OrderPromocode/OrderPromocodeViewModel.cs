@@ -189,13 +189,13 @@ namespace PelnoLorPlugin.Views.OrderPromocode
                     finally
                     {
                         input.Dispatcher.Invoke(() => input.WindowState = WindowState.Normal);
-                        var thread = new System.Threading.Tasks.Task(() =>
+                        var task = new System.Threading.Tasks.Task(() =>
                         {
                             System.Threading.Thread.Sleep(TimeSpan.FromSeconds(0.1));
                             input.Dispatcher.Invoke(() => input.WindowState = WindowState.Normal);
                         });
 
-                        thread.Start();
+                        task.Start();
                     }
 
                 });
@@ -344,8 +344,7 @@ namespace PelnoLorPlugin.Views.OrderPromocode
 
         private CalcResponce OrderCalc()
         {
-            var order = OperationService.GetOrderById(OrderId);
-            return order.DoCalcAndAdd();
+            return OperationService.GetOrderById(OrderId).DoCalcAndAdd();
         }
     }
 }

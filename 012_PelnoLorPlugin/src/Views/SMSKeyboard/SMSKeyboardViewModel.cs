@@ -29,7 +29,7 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
             _numberSecondsBeforeSending = 0;
             _code = string.Empty;
             _resendButtonText = "Отправить\nСМС код";
-            SendCodeButtonCommand._execute(null);
+            SendCodeButtonCommand.Execute(null);
         }
 
         readonly ILogger Logger;
@@ -139,7 +139,7 @@ namespace PelnoLorPlugin.Views.SMSKeyboard
                             _sendedSmsCode = response.SmsCode;
                             _sendCodeBackgroundWorker?.CancelAsync();
                             _sendCodeBackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
-                            _sendCodeBackgroundWorker.DoWork += new DoWorkEventHandler(SendCodeBackgroundWorkerAction);
+                            _sendCodeBackgroundWorker.DoWork += SendCodeBackgroundWorkerAction;
                             _sendCodeBackgroundWorker.RunWorkerAsync();
                         }
                         else

@@ -124,13 +124,13 @@ namespace PelnoLorPlugin.Views.OrderGuestInfo.Controls
             var numberOfItem = 3;
             if (collection.Count < numberOfItem)
             {
-                var productCollectionForCorrectDisplay = new ObservableCollection<MarketingAction>(collection);
+                var actionCollectionForCorrectDisplay = new ObservableCollection<MarketingAction>(collection);
                 for (var i = 0; i < (numberOfItem - collection.Count); i++)
                 {
-                    productCollectionForCorrectDisplay.Add(new MarketingAction {Description = null});
+                    actionCollectionForCorrectDisplay.Add(new MarketingAction {Description = null});
                 }
 
-                personalActionCollectionItemsControl.ItemsSource = productCollectionForCorrectDisplay;
+                personalActionCollectionItemsControl.ItemsSource = actionCollectionForCorrectDisplay;
             }
             else
             {
