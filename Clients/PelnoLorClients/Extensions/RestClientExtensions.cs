@@ -173,7 +173,7 @@ namespace Clients.PelnoLorClients.Extensions
             {
                 // ToDictionary throws on duplicate or null parameter names. The catch below then
                 // logs only that error, not the request.
-                var request_log = new
+                var requestLog = new
                 {
                     Resource = request.Resource,
                     Parameters = request.Parameters?.Where(i => i.Type == ParameterType.GetOrPost)
@@ -182,7 +182,7 @@ namespace Clients.PelnoLorClients.Extensions
                         .ToDictionary(item => item.Name, item => item.Value)
                 };
 
-                var response_log = new
+                var responseLog = new
                 {
                     HttpStatusCode = response?.StatusCode,
                     ResponseBody = response?.Content,
@@ -219,8 +219,8 @@ namespace Clients.PelnoLorClients.Extensions
                         "{Method} {PathAndQuery} не выполнен.\n{@Request}\n{@Response}",
                         request.Method,
                         client.BuildUri(request).PathAndQuery,
-                        request_log,
-                        response_log);
+                        requestLog,
+                        responseLog);
                     return;
                 }
 
@@ -230,8 +230,8 @@ namespace Clients.PelnoLorClients.Extensions
                     "{Method} {PathAndQuery}\n{@Request}\n{@Response}",
                     request.Method,
                     client.BuildUri(request).PathAndQuery,
-                    request_log,
-                    response_log);
+                    requestLog,
+                    responseLog);
             }
             catch (Exception Exp)
             {
