@@ -62,14 +62,6 @@ namespace Clients.PelnoLorClients
             try
             {
                 var config = ConfigDIController.Kernel.Get<IPelnoLorConfig>();
-                var restClientOptions = new RestClientOptions()
-                {
-                    BaseUrl = new Uri(config.Server),
-                    MaxTimeout = (int)TimeSpan.FromSeconds(5).TotalMilliseconds,
-                    FollowRedirects = true,
-                    MaxRedirects = 1,
-                    ThrowOnDeserializationError = false
-                };
                 var dateTimeOffset = PluginDIController.Kernel.Get<IDateTimeOffset>();
                 // Logs in when there is no cached token or when at least 12 hours have passed
                 // since the last login; DateTime.MinValue makes the first call log in. One login at
@@ -82,6 +74,14 @@ namespace Clients.PelnoLorClients
                             .AddParameter(NameParamStoreDepKey, config.StoreDepartmentKey)
                             .AddParameter(NameParamStoreDepId, config.StoreDepartmentId)
                             .AddParameter(NameParamPinCode, config.PinCode);
+                        var restClientOptions = new RestClientOptions()
+                        {
+                            BaseUrl = new Uri(config.Server),
+                            MaxTimeout = (int)TimeSpan.FromSeconds(5).TotalMilliseconds,
+                            FollowRedirects = true,
+                            MaxRedirects = 1,
+                            ThrowOnDeserializationError = false
+                        };
                         // A separate client with no authenticator, so the login call does not
                         // re-enter Authenticate; it lives only for this login.
                         using var tmpRestClient = new RestClient(restClientOptions);
